@@ -1,0 +1,7 @@
+namespace Analytic.Engine
+{
+    public interface IFileReader
+    {
+        byte[] Read(string path);
+    }
+}

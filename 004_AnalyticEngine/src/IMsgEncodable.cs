@@ -1,0 +1,8 @@
+namespace Analytic.Engine
+{
+    public interface IMsgEncodable
+    {
+        MsgData MsgEncode();
+        void MsgDecode(MsgData data);
+    }
+}

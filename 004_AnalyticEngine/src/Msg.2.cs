@@ -1,0 +1,4 @@
+namespace Analytic.Engine
+{
+    internal delegate void ReceivedMsgDelegate(AbstractMsg msg);
+}

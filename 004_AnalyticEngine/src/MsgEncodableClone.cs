@@ -1,0 +1,12 @@
+namespace Analytic.Engine
+{
+    public static class MsgEncodableClone
+    {
+        public static T Clone<T>(T source) where T : IMsgEncodable, new()
+        {
+            var result = new T();
+            result.MsgDecode(source.MsgEncode());
+            return result;
+        }
+    }
+}

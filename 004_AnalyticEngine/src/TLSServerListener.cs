@@ -1,0 +1,4 @@
+namespace Analytic.Engine
+{
+    public delegate void SSLServerListenerConnectDelegate(object sender, SSLServerListenerResults args);
+}

@@ -1,0 +1,10 @@
+namespace Analytic.Schools
+{
+    public enum AutoFitOrientation
+    {
+        None,
+        Both,
+        X,
+        Y
+    }
+}

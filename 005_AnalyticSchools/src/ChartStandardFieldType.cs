@@ -1,0 +1,26 @@
+#region
+
+using System;
+
+#endregion
+
+namespace Analytic.Schools
+{
+    public enum ChartStandardFieldType
+    {
+        None,
+        Fund,
+        Object,
+        Program,
+        Location,
+        Resource,
+        Goal,
+        Function,
+        Year,
+        Responsibility,
+        Control,
+        Manager,
+
+        END
+    }
+}

@@ -1,0 +1,5 @@
+using Analytic.Engine;
+
+namespace Analytic.Schools
+{
+}

@@ -1,0 +1,12 @@
+namespace Analytic.Schools
+{
+   public enum DateOverlap
+   {
+      Equal,
+      LeftOverlap,
+      RightOverlap,
+      FullyContains,
+      FullyContained,
+      NonOverlap
+   }
+}

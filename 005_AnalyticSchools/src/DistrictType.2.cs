@@ -1,0 +1,14 @@
+#region
+
+
+#endregion
+
+namespace Analytic.Schools
+{
+    public enum DistrictType
+    {
+        Standard,
+        CommunityCollege,
+        Csu
+    }
+}

@@ -1,0 +1,11 @@
+namespace Analytic.Schools
+{
+   public enum DocumentDataFieldType
+   {
+      Text,
+      Paragraph,
+      List,
+      OList,
+      XList
+   }
+}

@@ -1,0 +1,9 @@
+namespace Analytic.Schools
+{
+    public enum DocumentEvent
+    {
+        None,
+        Generated,
+        OnEmployeeAction
+    }
+}

@@ -1,0 +1,13 @@
+namespace Analytic.Schools
+{
+    public enum DocumentNotificationTrigger
+    {
+        None,
+        DocumentReady,
+        DocumentActionPerformed,
+        DocumentComplete,
+        ElapsedTime,
+        ReminderPendingExpiration,
+        Custom
+    }
+}

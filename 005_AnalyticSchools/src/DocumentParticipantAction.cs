@@ -1,0 +1,10 @@
+namespace Analytic.Schools
+{
+   public enum DocumentParticipantAction
+   {
+      None,
+      Sign,
+      Initial,
+      Review
+   }
+}

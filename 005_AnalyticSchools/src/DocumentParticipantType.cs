@@ -1,0 +1,10 @@
+namespace Analytic.Schools
+{
+   public enum DocumentParticipantType
+   {
+      None,
+      Manager,
+      Employee,
+      Supervisor
+   }
+}

@@ -1,0 +1,12 @@
+namespace Analytic.Schools
+{
+   public enum DocumentStepType
+   {
+      None,      
+      Initiated,  
+      Generated,
+      Posted,
+      ActionPerformed,
+      Completed
+   }
+}

@@ -1,0 +1,10 @@
+namespace Analytic.Schools
+{
+   public enum DocumentType
+   {
+      None,
+      Test,
+      Contracts,
+      AssignmentLetter
+   }
+}

@@ -1,0 +1,10 @@
+namespace Analytic.Schools
+{
+    public enum EmployeePortalState
+    {
+        Unregistered,
+        Registered,
+        AccessRequested,
+        Blocked
+    }
+}

@@ -1,0 +1,10 @@
+namespace Analytic.Schools
+{
+    public enum EmployeeState
+    {
+        Active,
+        Hire,
+        Inactive,
+        None
+    }
+}

@@ -1,0 +1,10 @@
+namespace Analytic.Schools
+{
+    public enum FinancialFieldType
+    {
+        Chart,
+        IncomeExpense,
+        GrandTotal,
+        Account
+    }
+}

@@ -1,0 +1,9 @@
+namespace Analytic.Schools
+{
+    public enum HeaderColumn
+    {
+        Left,
+        Center,
+        Right
+    }
+}

@@ -1,0 +1,21 @@
+namespace Analytic.Schools
+{
+    public enum Host
+    {
+        Auto,
+        None,
+        Qss,
+        Munis,
+        Bitech,
+        Synorix,
+        Escape,
+        Cims,
+        PeopleSoft,
+        Other,
+        Datatel,
+        Galvalia,
+        Banner,
+        Default,
+        Seltatia
+    }
+}

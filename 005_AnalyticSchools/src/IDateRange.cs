@@ -1,0 +1,14 @@
+#region
+
+using System;
+
+#endregion
+
+namespace Analytic.Schools
+{
+    public interface IDateRange
+    {
+        DateTime StartDate { get; set; }
+        DateTime EndDate { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Analytic.Schools
+{
+    public interface IReportDepartmentListOwner
+    {
+        List<string> Departments { get; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Analytic.Schools
+{
+    public enum ImportFileType
+    {
+        None,
+        Text,
+        Excel,
+        Pdf,
+        Other
+    }
+}

@@ -1,0 +1,13 @@
+namespace Analytic.Schools
+{
+    public enum JournalError
+    {
+        OK,
+        InvalidLength,
+        IncorrectAccountFieldCount,
+        PatternMismatch,
+        CodeNotInChart,
+        AccountNotExist,
+        DebitCreditMismatch
+    }
+}

@@ -1,0 +1,11 @@
+namespace Analytic.Schools
+{
+    public enum JournalType
+    {
+        None,
+        Budget,
+        Actual,
+        Fte,
+        Encumbrance
+    }
+}

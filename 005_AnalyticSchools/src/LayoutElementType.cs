@@ -1,0 +1,11 @@
+namespace Analytic.Schools
+{
+    public enum LayoutElementType
+    {
+        None,
+        Text,
+        EmployeeImage,
+        Rectangle,
+        Image
+    }
+}

@@ -1,0 +1,9 @@
+namespace Analytic.Schools
+{
+    public enum LeaveOption
+    {
+        Warn,
+        Prohibit,
+        Allow
+    }
+}

@@ -1,0 +1,10 @@
+namespace Analytic.Schools
+{
+    public enum LeaveReasonType
+    {
+        None,
+        Balance,
+        Earned,
+        Taken
+    }
+}

@@ -1,0 +1,11 @@
+namespace Analytic.Schools
+{
+    public enum LeaveType
+    {
+        None,
+        Beginning,
+        Earned,
+        Accrued,
+        Taken
+    }
+}

@@ -1,0 +1,9 @@
+namespace Analytic.Schools
+{
+    public enum MoveDateOption
+    {
+        None,
+        FirstOfYear,
+        FirstOfMonth
+    }
+}

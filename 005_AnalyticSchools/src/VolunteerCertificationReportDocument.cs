@@ -1,0 +1,11 @@
+using Analytic.Engine;
+
+namespace Analytic.Schools
+{
+    public class VolunteerCertificationReportDocument : VolunteerReportDocument
+    {
+        public VolunteerCertificationReportDocument()
+        {
+        }
+    }
+}
