@@ -1,11 +1,6 @@
 namespace Analytic.Engine {
   using System;
 
-  public enum MsgType {
-    Standard = 0,
-    Len = 1
-  }
-
   /// <summary>
   /// A class for creating and decoding a Message.
   /// </summary>

@@ -9,8 +9,13 @@ namespace Analytic.Engine
 
     public enum ConnectionErrors
     {
+        NoError = 0,
         LoginFailed = 21000,
-        EncryptionFailed = 12998
+        LoginFailure = LoginFailed,
+        EncryptionFailed = 12998,
+        CertificateError = SecureSocket.AuthenticationErrorCode,
+        AllConnectionFailure = 21001,
+        ConnectTimeout = 21002
     }
 
     public enum ClientSocketErrors

@@ -468,7 +468,7 @@ namespace Analytic.Engine
                 Logger?.LogDebug("No servers left in ConnectAsync()");
                 // Always reported as an initial connect, so a reconnect that runs out of servers
                 // also goes to the callback and the Connected event.
-                CallbackConnectionStatus(false, true, (int)ConnectionError.AllConnectionFailure, "A socket connection could not be established to any server.");
+                CallbackConnectionStatus(false, true, (int)ConnectionErrors.AllConnectionFailure, "A socket connection could not be established to any server.");
             }
         }
 
@@ -525,7 +525,7 @@ namespace Analytic.Engine
             {
                 CloseSockets(); // stop the connection attempt
                                 // notify that we have timed out on login
-                SocketErrorEventArgs results = new SocketErrorEventArgs((int)ConnectionError.ConnectTimeout, "A timeout occurred while attempt to login.");
+                SocketErrorEventArgs results = new SocketErrorEventArgs((int)ConnectionErrors.ConnectTimeout, "A timeout occurred while attempt to login.");
                 OnMainSocketError(this, results);
             }
         }
@@ -543,7 +543,7 @@ namespace Analytic.Engine
         /// Single exit for every connect outcome. It stops the timeout, clears IsActive on failure,
         /// and resets server attempt counts so the next ConnectAsync starts with fresh counts.
         /// </summary>
-        private void CallbackConnectionStatus(bool isSuccess, bool isInitialConnect, int errorCode = (int)ConnectionError.NoError, string errorMessage = "")
+        private void CallbackConnectionStatus(bool isSuccess, bool isInitialConnect, int errorCode = (int)ConnectionErrors.NoError, string errorMessage = "")
         {
             StopConnectTimer();
             if (!isSuccess)
@@ -606,7 +606,7 @@ namespace Analytic.Engine
 
             ConnectState = ConnectState.NotConnected;
 
-            if (e.ErrorCode == (int)ConnectionError.CertificateError)
+            if (e.ErrorCode == (int)ConnectionErrors.CertificateError)
             {
                 string message = e.ErrorMessage;
                 message += " Please contact Contoso to report this error.";
@@ -742,7 +742,7 @@ namespace Analytic.Engine
                 // login not successful
                 ContinueReconnect = false;
                 string errorMsg = msg.MessageData.GetValue("##error", "Server login failed for the main socket.");
-                CallbackConnectionStatus(false, !HasLoggedInSuccessfully, (int)ConnectionError.LoginFailure, errorMsg);
+                CallbackConnectionStatus(false, !HasLoggedInSuccessfully, (int)ConnectionErrors.LoginFailure, errorMsg);
             }
         }
 
@@ -911,7 +911,7 @@ namespace Analytic.Engine
                 string errorMsg = msg.MessageData.GetValue("##error", "Connection login failed for the transaction socket.");
                 if (!IsStatusReconnectOnly)
                 {
-                    CallbackConnectionStatus(false, !HasLoggedInSuccessfully, (int)ConnectionError.LoginFailure, errorMsg);
+                    CallbackConnectionStatus(false, !HasLoggedInSuccessfully, (int)ConnectionErrors.LoginFailure, errorMsg);
                 }
             }
             IsStatusReconnectOnly = false;
@@ -1250,7 +1250,7 @@ namespace Analytic.Engine
             {
                 return true;
             }
-            CallbackConnectionStatus(false, true, (int)ConnectionError.CertificateError, "There was an unexpected certificate validation error: " + String.Join(", ", msgs));
+            CallbackConnectionStatus(false, true, (int)ConnectionErrors.CertificateError, "There was an unexpected certificate validation error: " + String.Join(", ", msgs));
             return false;
         }
 
@@ -1366,7 +1366,7 @@ namespace Analytic.Engine
                 // try existing server.
                 if (!HasLoggedInSuccessfully && StatusReconnectAttempts > _settings.ConnectAttemptsPerServer)
                 {
-                    CallbackConnectionStatus(false, true, (int)ConnectionError.NoError, "The status socket could not establish a connection.");
+                    CallbackConnectionStatus(false, true, (int)ConnectionErrors.NoError, "The status socket could not establish a connection.");
                 }
                 else
                 {

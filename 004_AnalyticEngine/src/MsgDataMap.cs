@@ -341,7 +341,7 @@ namespace Analytic.Engine
             return GetString(key, defaultValue);
         }
 
-        public string GetNullableValue(string key, string defaultValue)
+        public string GetNullableValue(string key, string defaultValue = null)
         {
             if (defaultValue == null) defaultValue = NullIdentifier;
 

@@ -9,7 +9,13 @@ namespace Analytic.Engine
     {
         public static string EncryptionIV { get; set; } = "";
 
+        public static string PassPhrase { get; set; } = "";
+
         private const int keysize = 256;
+
+        public static string Encrypt(string plainText) => Encrypt(plainText, PassPhrase);
+
+        public static string Decrypt(string cipherText) => Decrypt(cipherText, PassPhrase);
 
         public static string Encrypt(string plainText, string passPhrase)
         {
@@ -79,7 +85,7 @@ namespace Analytic.Engine
             byte[] plainTextBytes = new byte[cipherTextBytes.Length];
 
             // 5. Extract the decrypted bytes from the memory stream
-            int decryptedByteCount = cryptoStream.Read(plainTextBytes, 0, plainTextBytes.Length);
+            int decryptedByteCount = cryptoStream.ReadAtLeast(plainTextBytes, plainTextBytes.Length, false);
             memoryStream.Close();
             cryptoStream.Close();
 
