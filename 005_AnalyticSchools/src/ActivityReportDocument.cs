@@ -2,12 +2,7 @@ using System;
 using System.Linq;
 using System.Drawing;
 using System.Drawing.Printing;
-using Analytic.Themes;
-using Analytic.Configuration;
 using Analytic.Engine;
-using Analytic.Messages;
-using Analytic.Control;
-using Analytic.UI;
 
 namespace Analytic.Schools
 {
@@ -47,7 +42,7 @@ namespace Analytic.Schools
 			BreakData.Chart = chart;
 			foreach (FinancialSectionBreak fsBreak in BreakData.Breaks)
 			{
-				if (fsBreak.FieldType == FieldType.ChartField && fsBreak.ChartField == null)
+				if (fsBreak.FieldType == FinancialFieldType.Chart && fsBreak.ChartField == null)
 				{
 					fsBreak.ChartField = Chart.GetChartField(fsBreak.ChartFieldCode);
 				}

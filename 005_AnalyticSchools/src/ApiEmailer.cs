@@ -11,7 +11,7 @@ namespace Analytic.Schools
     {
         public static string ApiToken { get; set; } = "";
 
-        const string BaseUrl = "https://api.mailer.example/email";
+        public static string BaseUrl { get; set; } = "https://api.mailer.example/email";
 
         public async Task<GenericResult> Send(EmailDefinition email)
         {

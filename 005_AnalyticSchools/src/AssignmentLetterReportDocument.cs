@@ -1,12 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using Analytic.Control;
-using Analytic.Themes;
-using Analytic.Configuration;
-using Analytic.UI;
 using Analytic.Engine;
-using Analytic.Messages;
 
 namespace Analytic.Schools
 {
@@ -111,8 +106,8 @@ namespace Analytic.Schools
 			StipendTypeList.Add(ExtraPayType.Vacation);
 
 			// Default Fonts
-			FontInfo baseFont = new FontInfo("Arial", 10f, FontInfo.FontOptions.Normal);
-			FontInfo dataFont = new FontInfo("Arial", 8f, FontInfo.FontOptions.Normal);
+			FontInfo baseFont = new FontInfo("Arial", 10f, FontInfo.FontOptions.Regular);
+			FontInfo dataFont = new FontInfo("Arial", 8f, FontInfo.FontOptions.Regular);
 			FontInfo nameFont = new FontInfo(baseFont);
 			nameFont.PointSize += 3f;
 			nameFont.Style = FontInfo.FontOptions.Bold;

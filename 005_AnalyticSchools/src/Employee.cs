@@ -1321,10 +1321,10 @@ namespace Analytic.Schools
                 foreach (MsgDataMap item in changedArray.Cast<MsgDataMap>())
                 {
                     string field = item.GetValue("Field", "");
-                    string data = item.GetValue("Data", "");
-                    if (field == "" || data == "")
+                    string fieldData = item.GetValue("Data", "");
+                    if (field == "" || fieldData == "")
                         continue;
-                    this.ChangedFields[field] = data;
+                    this.ChangedFields[field] = fieldData;
                 }
             }
 

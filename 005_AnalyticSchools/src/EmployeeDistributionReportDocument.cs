@@ -1,10 +1,5 @@
 using System.Drawing;
-using Analytic.Control;
-using Analytic.Themes;
-using Analytic.Configuration;
-using Analytic.UI;
 using Analytic.Engine;
-using Analytic.Messages;
 
 namespace Analytic.Schools
 {

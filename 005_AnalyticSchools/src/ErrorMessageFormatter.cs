@@ -6,7 +6,7 @@ namespace Analytic.Schools
     public static class ErrorMessageFormatter
     {
         public static void FormatErrorMsg(Msg msg, string errorMessage, string caption = "", bool closeApp = false) {
-            msg.Flags |= MsgFlags.ErrorMessage;
+            msg.Flags |= MsgFlags.Error;
 
             MsgDataMap errorData = new MsgDataMap();
             errorData.PutValue("Message", errorMessage);
@@ -22,7 +22,7 @@ namespace Analytic.Schools
         }
 
         public static bool IsErrorMessage(Msg msg) {
-            return (msg.Flags & MsgFlags.ErrorMessage) != 0;
+            return (msg.Flags & MsgFlags.Error) != 0;
         }
 
         public static string GetErrorMessage(Msg msg) {
@@ -33,7 +33,7 @@ namespace Analytic.Schools
             message = "";
             caption = "";
 
-            if ((msg.Flags & MsgFlags.ErrorMessage) == 0) {
+            if ((msg.Flags & MsgFlags.Error) == 0) {
                 return false;
             }
 

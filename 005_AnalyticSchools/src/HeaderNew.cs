@@ -141,14 +141,14 @@ namespace Analytic.Schools {
 			set { _text = value; }
 		}
 		private string _text = "";
-		public FontInfo Font { get; set; } = new FontInfo( "Calibri", 8, FontInfo.FontOptions.None);
+		public FontInfo Font { get; set; } = new FontInfo( "Calibri", 8, FontInfo.FontOptions.Regular);
 
 		public HeaderItem() {
 			Clear();
 		}
 
 		public void Clear() {
-			Font = new FontInfo( "Calibri", 8, FontInfo.FontOptions.None);
+			Font = new FontInfo( "Calibri", 8, FontInfo.FontOptions.Regular);
 			_text = "";
 		}
 

@@ -16,6 +16,9 @@ namespace Analytic.Schools
         Galvalia,
         Banner,
         Default,
-        Seltatia
+        Seltatia,
+        Smcoe,
+        Tcoe,
+        Sccoe
     }
 }

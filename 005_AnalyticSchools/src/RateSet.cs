@@ -98,8 +98,8 @@ namespace Analytic.Schools
 				stringList1.Add(rate.RateID);
 				stringList2.Add(rate.RateValue);
 			}
-			msgDataMap.PutValue("RateIDs", (object)stringList1.ToString("|"));
-			msgDataMap.PutValue("RateValues", (object)stringList2.ToString("|"));
+			msgDataMap.PutValue("RateIDs", stringList1.ToString("|"));
+			msgDataMap.PutValue("RateValues", stringList2.ToString("|"));
 			return msgDataMap;
 		}
 

@@ -50,7 +50,7 @@ namespace Analytic.Schools
 
             foreach (FinancialSectionBreak brk in _sectionBreaks.Breaks)
             {
-                if (brk.FieldType == ChartFieldType.Chart)
+                if (brk.FieldType == FinancialFieldType.Chart)
                 {
                     if (brk.ChartField == null)
                     {

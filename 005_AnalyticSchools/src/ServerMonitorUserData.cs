@@ -56,7 +56,7 @@ namespace Analytic.Schools
                     // while many sockets may be connected, exclude when the app type is None
                     // as it's ambiguous which app that may be.
 
-                    if (socket.App != ServerMonitorUserSocketApp.None)
+                    if (socket.App != AppID.Null)
                     {
                         if (active != "")
                         {

@@ -21,7 +21,7 @@ namespace Analytic.Schools
                 case SpecialMessageType.WaitMessage:
                     return MsgHeader.HasHeader( message, MsgSys.System, MsgRS.System, MsgTrans.Status );
                 case SpecialMessageType.ErrorMessage:
-                    return ( message.Flags & MsgFlags.IsError ) != 0; // means that it was flagged as an error
+                    return ( message.Flags & MsgFlags.Error ) != 0; // means that it was flagged as an error
                 case SpecialMessageType.PermissionMessage:
                     return MsgHeader.HasHeader( message, MsgSys.System, MsgRS.Permissions, MsgTrans.GetID );
                 case SpecialMessageType.TimeoutMessage:
@@ -73,7 +73,7 @@ namespace Analytic.Schools
 
         public static void CreateErrorMessage( Msg msg, string message )
         {
-            msg.Flags = MsgFlags.IsError;
+            msg.Flags = MsgFlags.Error;
             MsgDataMap dataMap = new MsgDataMap();
             dataMap.PutValue( "Message", message );
             msg.MessageData.PutItem( "ErrorData", dataMap );

@@ -46,7 +46,7 @@ namespace Analytic.Schools
             BreakData.Chart = chart;
 
             foreach (FinancialSectionBreak breakItem in BreakData.Breaks) {
-                if (breakItem.FieldType == FinancialSectionBreakFieldType.ChartField && breakItem.ChartField == null) {
+                if (breakItem.FieldType == FinancialFieldType.Chart && breakItem.ChartField == null) {
                     breakItem.ChartField = Chart.GetChartField(breakItem.ChartFieldCode);
                 }
             }

@@ -1,8 +1,4 @@
 using System.Collections.Generic;
-using Analytic.Themes;
-using Analytic.Configuration;
-using Analytic.Control;
-using Analytic.Messages;
 using Analytic.Engine;
 
 namespace Analytic.Schools

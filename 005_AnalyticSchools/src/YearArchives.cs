@@ -1,9 +1,5 @@
 using System.Linq;
 using System.Collections.Generic;
-using Analytic.Themes;
-using Analytic.Configuration;
-using Analytic.Control;
-using Analytic.Messages;
 using Analytic.Engine;
 
 namespace Analytic.Schools

@@ -1,0 +1,8 @@
+namespace Analytic.Schools
+{
+    public enum NegativeFormat
+    {
+        MinusSign,
+        Parentheses
+    }
+}

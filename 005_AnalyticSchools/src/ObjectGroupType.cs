@@ -1,0 +1,12 @@
+namespace Analytic.Schools
+{
+    public enum ObjectGroupType
+    {
+        None,
+        Assets,
+        Liability,
+        Equity,
+        Income,
+        Expense
+    }
+}

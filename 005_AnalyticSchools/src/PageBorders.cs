@@ -1,0 +1,9 @@
+namespace Analytic.Schools
+{
+    public enum PageBorders
+    {
+        None,
+        All,
+        ColumnsFooter
+    }
+}

@@ -1,0 +1,14 @@
+namespace Analytic.Schools
+{
+    public enum PageNodeType
+    {
+        None,
+        Home,
+        Section,
+        SubSection,
+        Topic,
+        SubTopic,
+        Page,
+        Paragraph
+    }
+}

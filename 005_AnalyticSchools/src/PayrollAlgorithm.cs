@@ -1,0 +1,11 @@
+namespace Analytic.Schools
+{
+    public enum PayrollAlgorithm
+    {
+        None,
+        Monthly,
+        NoProration,
+        FteProrated,
+        FteDayProration
+    }
+}

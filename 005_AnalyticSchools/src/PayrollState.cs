@@ -1,0 +1,10 @@
+namespace Analytic.Schools
+{
+    public enum PayrollState
+    {
+        NotGenerated,
+        ValidatingPayItems,
+        ValidatingPaychecks,
+        PaycheckPaid
+    }
+}

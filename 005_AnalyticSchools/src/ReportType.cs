@@ -1,0 +1,40 @@
+namespace Analytic.Schools
+{
+    public enum ReportType
+    {
+        Activity,
+        AssignmentLetter,
+        ContactChanges,
+        Credential,
+        CredentialSubject,
+        DirectoryChanges,
+        Employee,
+        EmployeeCertifications,
+        EmployeeClasses,
+        EmployeeContacts,
+        EmployeeDegrees,
+        EmployeeDistribution,
+        EmployeeEvaluations,
+        EmployeeInformation,
+        EmployeeJob,
+        EmployeePosition,
+        FieldChartPrint,
+        FinancialDetail,
+        FinancialSummary,
+        GridViewer,
+        Layout,
+        LeaveCategory,
+        LeaveDetail,
+        LeaveReason,
+        LeaveSummary,
+        MailingNotice,
+        PayrollDistribution,
+        PositionBudget,
+        PositionCompare,
+        PositionControl,
+        PositionDistribution,
+        RetroPayroll,
+        SalaryDetail,
+        TrialBalance
+    }
+}

@@ -1,0 +1,10 @@
+namespace Analytic.Schools
+{
+    public enum SalaryTableStepType
+    {
+        None,
+        Numeric,
+        Alpha,
+        AlphaWithAA
+    }
+}

@@ -1,0 +1,11 @@
+namespace Analytic.Schools
+{
+    public enum ScattergramReportType
+    {
+        BaseSalary,
+        Fte,
+        SalaryTable,
+        StepMoves,
+        ColumnMoves
+    }
+}

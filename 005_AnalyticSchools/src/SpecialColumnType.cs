@@ -1,0 +1,9 @@
+namespace Analytic.Schools
+{
+    public enum SpecialColumnType
+    {
+        Normal,
+        UnderLine,
+        Blank
+    }
+}

@@ -1,0 +1,7 @@
+namespace Analytic.Schools
+{
+    public static class SystemValueKeys
+    {
+        public const string AsOfDate = "AsOfDate";
+    }
+}

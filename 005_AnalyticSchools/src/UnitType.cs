@@ -1,0 +1,10 @@
+namespace Analytic.Schools
+{
+    public enum UnitType
+    {
+        None,
+        Semester,
+        Quarter,
+        Hours
+    }
+}

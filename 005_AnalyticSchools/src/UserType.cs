@@ -1,0 +1,7 @@
+namespace Analytic.Schools
+{
+    public enum UserType
+    {
+        Regular
+    }
+}

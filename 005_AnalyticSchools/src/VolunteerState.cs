@@ -1,0 +1,8 @@
+namespace Analytic.Schools
+{
+    public enum VolunteerState
+    {
+        Active,
+        Inactive
+    }
+}

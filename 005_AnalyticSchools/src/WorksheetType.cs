@@ -1,0 +1,12 @@
+namespace Analytic.Schools
+{
+    public enum WorksheetType
+    {
+        None,
+        Salaries,
+        Allocations,
+        ProratedAllocations,
+        IndirectCost,
+        Balancing
+    }
+}
