@@ -47,7 +47,7 @@ namespace Analytic.Engine {
 				fieldString = fieldString.Substring(space + 1).Trim();
 			}
 
-			foreach(Match match in Regex.Matches(fieldString, @"^\s*(?<datatype>\w+)\s*(?:\(\s*(?<length>\d+|max)\s*,?\s*(?<scale>\d+)?\s*\))?(?<nullable> (?:NOT )?NULL)?", RegexOptions.IgnoreCase)) {
+			foreach(Match match in Regex.Matches(fieldString, @"^\s*(?<datatype>\w+)\s*(?:\(\s*(?<length>\d+|max)\s*,?\s*(?<scale>\d+)?\s*\))?(?<nullable>\s*(?:NOT )?NULL)?", RegexOptions.IgnoreCase)) {
 				string datatype = match.Groups["datatype"].Value;
 				if(datatype.EqualsNoCase("numeric")) {
 					datatype = "decimal";
