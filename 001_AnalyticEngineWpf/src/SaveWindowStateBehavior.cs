@@ -193,6 +193,6 @@ public class SaveWindowStateBehavior : Behavior<Window>
 /// </summary>
 public interface ISettings
 {
-    void SetValue(string key, string value);
+    bool SetValue(string key, string value);
     string GetValue(string key, string deafaultValue);
 }
