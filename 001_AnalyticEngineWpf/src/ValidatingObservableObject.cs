@@ -34,7 +34,8 @@ public abstract class ValidatingObservableObject : ObservableObject, IDataErrorI
 
     protected abstract string? GetValidationError(string name);
 
-    string IDataErrorInfo.Error => null!;
+    string IDataErrorInfo.Error => string.Empty;
 
-    string IDataErrorInfo.this[string columnName] => (IsValidating ? GetValidationError(columnName) : null)!;
+    string IDataErrorInfo.this[string columnName] =>
+        IsValidating ? GetValidationError(columnName) ?? string.Empty : string.Empty;
 }

@@ -1,6 +1,7 @@
 /*
  * Tells whether a window rectangle, in device-independent units, lies wholly outside the virtual
- * screen, the area that spans all monitors, so that a window placed there could not be seen.
+ * screen, the bounding rectangle of all monitors, so that a window placed there could not be seen.
+ * A rectangle that only touches an edge counts as outside.
  */
 using System.Windows;
 
@@ -10,9 +11,9 @@ public static class WindowBoundsChecker
 {
     public static bool IsOutOfBounds(double x, double y, double width, double height)
     {
-        var screen = new Rect(SystemParameters.VirtualScreenLeft, SystemParameters.VirtualScreenTop,
-                              SystemParameters.VirtualScreenWidth, SystemParameters.VirtualScreenHeight);
-
-        return !screen.IntersectsWith(new Rect(x, y, width, height));
+        return x + width <= SystemParameters.VirtualScreenLeft
+               || y + height <= SystemParameters.VirtualScreenTop
+               || x >= SystemParameters.VirtualScreenLeft + SystemParameters.VirtualScreenWidth
+               || y >= SystemParameters.VirtualScreenTop + SystemParameters.VirtualScreenHeight;
     }
 }
