@@ -19,6 +19,7 @@ namespace Analytic.Schools
         TRANS_MOVE_REPORTS = 14,
         TRANS_DUPLICATE_REPORT = 15,
         TRANS_SET_REPORT_VISIBILITY = 16,
-        TRANS_SET_REPORT_LOCK_STATE = 17
+        TRANS_SET_REPORT_LOCK_STATE = 17,
+        Progress = 18
     }
 }

@@ -9,7 +9,8 @@ namespace Analytic.Schools
         ErrorMessage,
         PermissionMessage,
         TimeoutMessage,
-        ClientFileVerificationMessage
+        ClientFileVerificationMessage,
+        Progress
     }
 
     public static class SpecialMessage
@@ -28,6 +29,8 @@ namespace Analytic.Schools
                     return MsgHeader.HasHeader( message, MsgSys.System, MsgRS.System, MsgTrans.Shutdown );
                 case SpecialMessageType.ClientFileVerificationMessage:
                     return MsgHeader.HasHeader( message, MsgSys.System, MsgRS.System, MsgTrans.CheckMD5 );
+                case SpecialMessageType.Progress:
+                    return MsgHeader.HasHeader( message, MsgSys.System, MsgRS.System, MsgTrans.Progress );
                 default:
                     return false;
             }
@@ -39,7 +42,8 @@ namespace Analytic.Schools
                      || IsSpecialMessage( message, SpecialMessageType.ErrorMessage )
                      || IsSpecialMessage( message, SpecialMessageType.PermissionMessage )
                      || IsSpecialMessage( message, SpecialMessageType.TimeoutMessage )
-                     || IsSpecialMessage( message, SpecialMessageType.ClientFileVerificationMessage ) );
+                     || IsSpecialMessage( message, SpecialMessageType.ClientFileVerificationMessage )
+                     || IsSpecialMessage( message, SpecialMessageType.Progress ) );
         }
 
         public static MsgData GetSpecialMessageData( Msg message, SpecialMessageType specialMessageType )
@@ -52,6 +56,12 @@ namespace Analytic.Schools
                         throw new Exception( "The status message contained invalid data." );
                     }
                     return message.MessageData.GetItem( "status" );
+                case SpecialMessageType.Progress:
+                    if( !message.MessageData.ContainsKey( "progress" ) )
+                    {
+                        throw new Exception( "The progress message contained invalid data." );
+                    }
+                    return message.MessageData.GetItem( "progress" );
                 default:
                     throw new Exception( "The associated message is not a special message type." );
             }
