@@ -11,7 +11,7 @@ if (args.Length != 3 || !int.TryParse(args[0], out int port))
 }
 
 using var server = new StandInServer(port, args[1], args[2]);
-Console.WriteLine($"Listening on 127.0.0.1:{port}; certificate written to {server.CertificatePath}. Ctrl+C stops.");
+Console.WriteLine($"Listening on port {port} (clients use 127.0.0.1:{port}); certificate written to {server.CertificatePath}. Ctrl+C stops.");
 
 var stopped = new TaskCompletionSource();
 Console.CancelKeyPress += (sender, e) =>
