@@ -23,7 +23,7 @@ namespace Analytic.Schools.Wpf
 	/// <summary>
 	/// A view-model for data table grids.
 	/// </summary>
-	internal class DataTableGridViewModel : ObservableObject
+	internal partial class DataTableGridViewModel : ObservableObject
 	{
 		private string title = "";
 

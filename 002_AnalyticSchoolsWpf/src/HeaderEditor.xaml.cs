@@ -297,7 +297,7 @@ namespace Analytic.Schools.Wpf
             if (font == null)
             {
                 font = new ObservableFontInfo(
-                    new FontInfo("Calibri", 8.0f, FontInfo.FontOptions.None)
+                    new FontInfo("Calibri", 8.0f, FontInfo.FontOptions.Regular)
                     );
             }
             textBox.Tag = font;

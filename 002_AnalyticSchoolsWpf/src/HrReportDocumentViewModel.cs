@@ -8,8 +8,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using Analytic.Engine;
-using Analytic.Engine.Services;
-using Analytic.Engine.Services.Interaction;
 using Analytic.Engine.Wpf;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;

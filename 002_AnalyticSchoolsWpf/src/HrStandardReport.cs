@@ -68,7 +68,7 @@ public class HrStandardReport : Report
                         fieldGroup = CustomFieldGroup.Job;
                         break;
                     case "idc":
-                        fieldGroup = CustomFieldGroup.IdCard;
+                        fieldGroup = CustomFieldGroup.Identification;
                         break;
                     default:
                         continue;

@@ -50,7 +50,7 @@ namespace Analytic.Schools.Wpf
 
         public void RegisterSenderTo(AppID app)
         {
-            if (this.App == AppID.None)
+            if (this.App == AppID.Null)
             {
                 throw new InvalidOperationException("The InterprocessCommunication.App field must be set");
             }
@@ -70,7 +70,7 @@ namespace Analytic.Schools.Wpf
 
         public void RegisterReceiverFrom(AppID app)
         {
-            if (this.App == AppID.None)
+            if (this.App == AppID.Null)
             {
                 throw new InvalidOperationException("The InterprocessCommunication.App field must be set");
             }

@@ -198,7 +198,7 @@ namespace Analytic.Schools.Wpf
 			// setter, leaving the previous value.
 			this.PointSize = ( int )o.PointSize;
 			this.IsBold = o.Style.HasFlag( FontInfo.FontOptions.Bold );
-			this.IsItalics = o.Style.HasFlag( FontInfo.FontOptions.Italics );
+			this.IsItalics = o.Style.HasFlag( FontInfo.FontOptions.Italic );
 			this.IsUnderline = o.Style.HasFlag( FontInfo.FontOptions.Underline );
 			// Only red, green and blue are read. FromRgb makes the color fully opaque.
 			this.Color = MediaColor.FromRgb( ( byte )o.Color.R, ( byte )o.Color.G, ( byte )o.Color.B );
@@ -209,13 +209,13 @@ namespace Analytic.Schools.Wpf
 			o.FontID = this.FontID;
             o.Typeface = this.Typeface;
 			o.PointSize = ( float )this.PointSize;
-			// Starts from Plain and ORs in one flag per true boolean. Bold plus underline gives
+			// Starts from Regular and ORs in one flag per true boolean. Bold plus underline gives
 			// Bold | Underline.
-			var style = FontInfo.FontOptions.Plain;
+			var style = FontInfo.FontOptions.Regular;
 			if( this.IsBold )
 				style |= FontInfo.FontOptions.Bold;
 			if( this.IsItalics )
-				style |= FontInfo.FontOptions.Italics;
+				style |= FontInfo.FontOptions.Italic;
 			if( this.IsUnderline )
 				style |= FontInfo.FontOptions.Underline;
 			o.Style = style;

@@ -1,8 +1,11 @@
 /*
  * Shows a modal dialog bound to a selection view model supplied at construction, which becomes
- * both the ViewModel property and the DataContext.
+ * both the ViewModel property and the DataContext. Its list shows the model's items, and the
+ * model's picked items follow the list's selection.
  */
+using System.Linq;
 using System.Windows;
+using System.Windows.Controls;
 
 namespace Analytic.Schools.Wpf;
 
@@ -34,5 +37,26 @@ internal partial class StringSelectionDialog : ModalDialog
 
         // DataContext is set only here, so later ViewModel assignments do not rebind it.
         this.DataContext = viewModel;
+    }
+
+    /// <summary>
+    /// Lists the items of every category and selects those already picked.
+    /// </summary>
+    private void OnLoaded(object sender, RoutedEventArgs e)
+    {
+        var picked = ViewModel.PickedItems.Select(x => x.Text).ToList();
+        ItemsList.ItemsSource = ViewModel.Items.Values.SelectMany(x => x).ToList();
+        foreach (var item in ItemsList.Items.Cast<object>().Where(x => picked.Contains(x.ToString())).ToList())
+            ItemsList.SelectedItems.Add(item);
+    }
+
+    /// <summary>
+    /// The picked items follow the list's selection.
+    /// </summary>
+    private void OnSelectionChanged(object sender, SelectionChangedEventArgs e)
+    {
+        ViewModel.PickedItems.Clear();
+        foreach (var item in ItemsList.SelectedItems)
+            ViewModel.PickedItems.Add(new PickerItem { Text = item.ToString() ?? "", Category = "" });
     }
 }

@@ -443,7 +443,7 @@ public class TitledCustomWindow : CustomWindow, INotifyPropertyChanged, IOverlay
    /// <summary>
    ///   Gets the overlay container panel found in the window's visual tree.</summary>
    public Panel OverlayContainer
-      => VisualControlFinder.FindChild<Engine.Wpf.OverlayContainer> (this);
+      => VisualControlFinder.FindChild<OverlayContainer> (this);
 
    /// <summary>
    ///   Gets a OverlayDisplayer containing information about the window's overlay.</summary>

@@ -1,17 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
-using Analytic.Windows;
 using Analytic.Schools;
-using static Analytic.Schools.AnalyticSchools;
 using System.Windows;
 using System.Windows.Controls;
 using System.Diagnostics.Eventing.Reader;
 using System.Windows.Media.Animation;
 using System.Threading;
-using Analytic.Process;
-using Analytic.Texts;
-using Analytic.SQL;
 
 namespace Analytic.Schools.Wpf
 {

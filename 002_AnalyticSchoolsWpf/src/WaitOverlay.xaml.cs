@@ -62,9 +62,9 @@ namespace Analytic.Schools.Wpf
 		private void OnMsgReceived(object sender, MsgReceivedEventArgs e)
 		{
 			// Every other kind of message on the connection is ignored.
-			if (!SpecialMessage.IsSpecialMessage(e.Msg, SpecialMessage.SpecialMessageType.Progress))
+			if (!SpecialMessage.IsSpecialMessage(e.Msg, SpecialMessageType.Progress))
 				return;
-			var data = (MsgDataMap) SpecialMessage.GetSpecialMessageData(e.Msg, SpecialMessage.SpecialMessageType.Progress);
+			var data = (MsgDataMap) SpecialMessage.GetSpecialMessageData(e.Msg, SpecialMessageType.Progress);
 			if (!data.ContainsKey("Value")) //Defensive check since this is arbitrary data
 				return;
 			var progressValue = data.GetInt32("Value");

@@ -20,6 +20,9 @@ namespace Analytic.Schools
         Responsibility,
         Control,
         Manager,
+        Account,
+        BudgetCode,
+        OrgBudget,
 
         END
     }

@@ -1,0 +1,7 @@
+namespace Analytic.Schools.Wpf;
+
+public enum BackgroundRemovalAlgorithm
+{
+    Greenscreen,
+    Bluescreen
+}

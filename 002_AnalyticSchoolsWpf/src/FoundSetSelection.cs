@@ -1,0 +1,9 @@
+namespace Analytic.Schools.Wpf;
+
+public enum FoundSetSelection
+{
+    All,
+    Employee,
+    Position,
+    EmployeeAndPosition
+}

@@ -1,0 +1,6 @@
+namespace Analytic.Schools.Wpf;
+
+public interface IHtmlViewerService
+{
+    void Run(string html);
+}

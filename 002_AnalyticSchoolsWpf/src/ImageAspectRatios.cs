@@ -1,0 +1,8 @@
+namespace Analytic.Schools.Wpf;
+
+public enum ImageAspectRatios
+{
+    OneByOne,
+    SixteenByNine,
+    FourByThree
+}

@@ -1,0 +1,6 @@
+namespace Analytic.Schools.Wpf;
+
+public enum InterprocessMessageType
+{
+    None
+}

@@ -1,0 +1,3 @@
+namespace Analytic.Schools.Wpf;
+
+public delegate void NameChangeEventHandler(object sender, NameChangeEventArgs e);

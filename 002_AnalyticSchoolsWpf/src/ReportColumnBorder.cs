@@ -1,0 +1,9 @@
+namespace Analytic.Schools.Wpf;
+
+public enum ReportColumnBorder
+{
+    None,
+    Left,
+    Right,
+    Both
+}

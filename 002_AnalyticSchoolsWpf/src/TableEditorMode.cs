@@ -1,0 +1,8 @@
+namespace Analytic.Schools.Wpf;
+
+public enum TableEditorMode
+{
+    View,
+    Add,
+    Edit
+}

@@ -1,0 +1,3 @@
+namespace Analytic.Schools.Wpf;
+
+public delegate void ViewEmployeeEventHandler(object sender, ViewEmployeeEventArgs e);
