@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.IO;
 using System.Xml;
 using Analytic.Engine;
 using Analytic.Engine.Wpf;
