@@ -7,9 +7,9 @@ public class CreateShortcutService : ICreateShortcutService
 {
     public void Run(string path, string installPath)
     {
-        var shell = (IWshRuntimeLibrary.WshShell)Activator.CreateInstance(
+        dynamic shell = Activator.CreateInstance(
             Marshal.GetTypeFromCLSID(new Guid("72C24DD5-D70A-438B-8A42-98424B88AFB8"))!)!;
-        var shortcut = (IWshRuntimeLibrary.IWshShortcut)shell.CreateShortcut(path + @"\Analytic.lnk");
+        var shortcut = shell.CreateShortcut(path + @"\Analytic.lnk");
 
         shortcut.TargetPath = installPath + @"\Launcher.exe";
         shortcut.Description = "Launch Analytic";

@@ -5,6 +5,7 @@ using Engine;
 using Engine.Wpf;
 using Models;
 using Schools.Wpf;
+using System.IO;
 using System.Runtime.InteropServices;
 using Windows = System.Windows;
 

@@ -15,6 +15,7 @@ public partial class MainWindow : CustomWindow, IOverlayContainer, IUIHost
     {
         this.InitializeComponent();
         viewModel.UiHost = this;
+        viewModel.IsValidating = true;
         this.DataContext = viewModel;
     }
 
