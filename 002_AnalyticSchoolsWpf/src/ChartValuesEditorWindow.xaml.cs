@@ -44,6 +44,8 @@ public partial class ChartValuesEditorWindow : CustomWindow, IOverlayContainer
             overlayingConfirmationService.OverlayDisplayer = overlayDisplayer;
     }
 
+    private void OnLoaded(object sender, RoutedEventArgs e) => ViewModel.InitializeCommand.Execute(null);
+
     private void OnItemAdded(object sender, EventArgs e)
     {
         // Treats the last row in the grid as the new item and does nothing when the grid is empty.

@@ -1,5 +1,5 @@
 /*
- * Column options tab whose layout is an empty Grid, so the constructor only loads the XAML.
+ * Column options tab: the HR document's fields and picked columns, with the column style.
  */
 using System.Windows;
 using System.Windows.Controls;

@@ -570,6 +570,9 @@ namespace Analytic.Schools.Wpf
         [RelayCommand(CanExecute = nameof(CanMoveBreakUp))]
         private void MoveBreakUp()
         {
+            MoveSelected(PickedBreaks, -1);
+            MoveBreakUpCommand.NotifyCanExecuteChanged();
+            MoveBreakDownCommand.NotifyCanExecuteChanged();
         }
 
         private bool CanMoveBreakUp()
@@ -606,6 +609,9 @@ namespace Analytic.Schools.Wpf
         [RelayCommand(CanExecute = nameof(CanMoveBreakDown))]
         private void MoveBreakDown()
         {
+            MoveSelected(PickedBreaks, 1);
+            MoveBreakUpCommand.NotifyCanExecuteChanged();
+            MoveBreakDownCommand.NotifyCanExecuteChanged();
         }
 
         private bool CanMoveBreakDown()
@@ -636,6 +642,15 @@ namespace Analytic.Schools.Wpf
             return true;
         }
 
+        /// <summary>
+        /// Moves the one selected item of the list by offset places.
+        /// </summary>
+        private static void MoveSelected(ObservableCollection<PickerItem> items, int offset)
+        {
+            var index = items.IndexOf(items.Single(x => x.IsSelected && x.ExtraData is not null));
+            items.Move(index, index + offset);
+        }
+
         [RelayCommand]
         private void AddSort(PickerItemAddArgs args)
         {
@@ -660,6 +675,9 @@ namespace Analytic.Schools.Wpf
         [RelayCommand(CanExecute = nameof(CanMoveSortUp))]
         private void MoveSortUp()
         {
+            MoveSelected(PickedSorts, -1);
+            MoveSortUpCommand.NotifyCanExecuteChanged();
+            MoveSortDownCommand.NotifyCanExecuteChanged();
         }
 
         private bool CanMoveSortUp()
@@ -684,6 +702,9 @@ namespace Analytic.Schools.Wpf
         [RelayCommand(CanExecute = nameof(CanMoveSortDown))]
         private void MoveSortDown()
         {
+            MoveSelected(PickedSorts, 1);
+            MoveSortUpCommand.NotifyCanExecuteChanged();
+            MoveSortDownCommand.NotifyCanExecuteChanged();
         }
 
         private bool CanMoveSortDown()

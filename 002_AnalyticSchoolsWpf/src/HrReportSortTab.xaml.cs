@@ -1,8 +1,10 @@
 /*
- * Sort options tab with an empty Grid layout, so construction only loads the XAML.
+ * Sort options tab: the HR document's fields and picked sorts, moved up and down. The move
+ * commands are requeried whenever the picked selection changes.
  */
 using System.Windows;
 using System.Windows.Controls;
+using CommunityToolkit.Mvvm.Input;
 
 namespace Analytic.Schools.Wpf
 {
@@ -14,6 +16,12 @@ namespace Analytic.Schools.Wpf
         public HrReportSortTab()
         {
             InitializeComponent();
+        }
+
+        private void OnSelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            (MoveUpButton.Command as IRelayCommand)?.NotifyCanExecuteChanged();
+            (MoveDownButton.Command as IRelayCommand)?.NotifyCanExecuteChanged();
         }
     }
 }

@@ -1,5 +1,5 @@
 /*
- * Totals options tab whose XAML is a bare Grid, so construction only loads the XAML.
+ * Totals options tab: the HR document's section breaks with their type, style and order.
  */
 using System.Windows;
 using System.Windows.Controls;

@@ -1,0 +1,6 @@
+namespace Analytic.Schools.Wpf;
+
+public interface IPrintPreviewService
+{
+    void Run(byte[] pdfFile);
+}

@@ -1,0 +1,6 @@
+namespace Analytic.Schools.Wpf;
+
+public interface IReportFontsService
+{
+    Task<bool> Run(ObservableReportDocument document);
+}

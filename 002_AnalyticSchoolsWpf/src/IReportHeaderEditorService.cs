@@ -1,0 +1,6 @@
+namespace Analytic.Schools.Wpf;
+
+public interface IReportHeaderEditorService
+{
+    Task<bool> Run(ObservableReportDocument document, bool isFooter);
+}
