@@ -15,7 +15,7 @@ namespace Analytic.Schools.Wpf
         public LocalCommonTransactionHandler(Session session) =>
             Session = session;
 
-        private async  Task Wait(int ms)
+        internal static async Task Wait(int ms)
         {
             if (Environment.GetEnvironmentVariable("simulatedelays") != "1")
                 return;

@@ -1,8 +1,4 @@
 using Analytic.Engine;
-using System;
-using System.Collections.Generic;
-using System.Linq;
-using System.Threading.Tasks;
 
 namespace Analytic.Schools.Wpf
 {
@@ -12,18 +8,13 @@ namespace Analytic.Schools.Wpf
     /// </summary>
     public class LocalReportTransactionHandler : IReportTransactionHandler
     {
+        private static Task Wait(int ms) => LocalCommonTransactionHandler.Wait(ms);
+
         private static List<ReportFolder> Folders { get; } = new();
         private static Dictionary<int, ReportType> FolderTypes { get; } = new();
         private static List<ReportDocumentProperties> Reports { get; } = new();
         private static Dictionary<int, string> Definitions { get; } = new();
         private static int LastID { get; set; }
-
-        private async Task Wait(int ms)
-        {
-            if (Environment.GetEnvironmentVariable("simulatedelays") != "1")
-                return;
-            await Task.Delay(ms);
-        }
 
         private static ReportDocumentProperties GetReport(int id) =>
             Reports.FirstOrDefault(x => x.ID == id) ?? throw new Exception($"Report {id} was not found");

@@ -43,7 +43,6 @@ internal partial class ReportWindowViewModel : ObservableObject
     /// The ID of the stored report whose definition is open, null before one is opened.
     /// </summary>
     [ObservableProperty]
-    [NotifyCanExecuteChangedFor(nameof(SaveCommand))]
     private int? _documentID;
 
     public ReportWindowViewModel(Report report, IReportTransactionHandler transactionHandler, ITransactionExecuter transactionExecuter,
@@ -92,6 +91,7 @@ internal partial class ReportWindowViewModel : ObservableObject
             Report.ResetWindowTitle();
             Report.WindowTitle += $" - {document.Title}";
             DocumentID = document.ID;
+            SaveCommand.NotifyCanExecuteChanged();
         });
     }
 
