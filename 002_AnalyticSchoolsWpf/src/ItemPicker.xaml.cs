@@ -53,11 +53,15 @@ namespace Analytic.Schools.Wpf
         public ItemPicker()
         {
             InitializeComponent();
+            // A dictionary filled in place gives no notice, so the tree is rebuilt on each showing.
+            IsVisibleChanged += (s, e) => ShowItems();
         }
 
-        private static void OnItemsChanged(DependencyObject o, DependencyPropertyChangedEventArgs e)
+        private static void OnItemsChanged(DependencyObject o, DependencyPropertyChangedEventArgs e) => ((ItemPicker)o).ShowItems();
+
+        private void ShowItems()
         {
-            ((ItemPicker)o).AvailableTree.ItemsSource = ((Dictionary<string, IEnumerable<object>>?)e.NewValue)?
+            AvailableTree.ItemsSource = Items?
                 .Select(x => new KeyValuePair<string, PickerItem[]>(x.Key, x.Value.Select(v => new PickerItem { Category = x.Key, Text = v.ToString() ?? "" }).ToArray()))
                 .ToArray();
         }
