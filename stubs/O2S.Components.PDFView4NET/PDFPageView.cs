@@ -1,6 +1,7 @@
 // Stand-in for the PDF view package's page view control (not served by the package registry).
 // It shows the document's file in the system's web browser control, at the page and zoom asked
 // for through the PDF open parameters (#page, #zoom, #view) that PDF viewers read.
+using System.IO;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -42,6 +43,11 @@ public class PDFPageView : ContentControl
             PDFZoomMode.FitWidth => "view=FitH",
             _ => "view=Fit"
         };
-        _browser.Navigate(new Uri($"{new Uri(Document.FilePath).AbsoluteUri}#page={PageNumber + 1}&{view}"));
+        // The browser picks its viewer by the file's extension, so a file without ".pdf" is shown
+        // through a copy that has it.
+        var path = Path.ChangeExtension(Document.FilePath, ".pdf");
+        if (!File.Exists(path))
+            File.Copy(Document.FilePath, path);
+        _browser.Navigate(new Uri($"{new Uri(path).AbsoluteUri}#page={PageNumber + 1}&{view}"));
     }
 }
