@@ -27,7 +27,7 @@ namespace Analytic.Schools {
                 case "smc":
                     nHost = Host.Smcoe;
                     break;
-                case "esp":
+                case "esc":
                     nHost = Host.Escape;
                     break;
                 case "cim":

@@ -38,7 +38,7 @@ namespace Analytic.Schools
 				{
 				var item = DateItems[n];
 
-				if ( item.StartDate <= date )
+				if ( item.StartDate <= date && date <= item.EndDate )
 					return DateItems[n];
 				}
 

@@ -50,7 +50,7 @@ namespace Analytic.Schools {
 				//Ranged search
 				int pos = valueEntered.IndexOf(RangeDelimiter);
 				string rangeBegin = valueEntered.Substring(0, pos);
-				string rangeEnd = valueEntered.Substring(pos);
+				string rangeEnd = valueEntered.Substring(pos + RangeDelimiter.Length);
 
 				//Verify "or" character is not present
 				if (GetOrClauses(rangeBegin).Count > 1) {
