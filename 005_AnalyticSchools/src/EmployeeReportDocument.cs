@@ -212,6 +212,8 @@ namespace Analytic.Schools
             IncludePosnTotalSalaryMonthly = map.GetValue("IncludePosnTotalSalaryMonthly", IncludePosnTotalSalaryMonthly);
             IncludePosnBudgetDistributions = map.GetValue("IncludePosnBudgetDistributions", IncludePosnBudgetDistributions);
             IncludePosnShifts = map.GetValue("IncludePosnShifts", IncludePosnShifts);
+            DisplayPartialSsn = map.GetValue("DisplayPartialSsn", DisplayPartialSsn);
+            DisplayFullSsn = map.GetValue("DisplayFullSsn", DisplayFullSsn);
             Notification = map.GetValue("Notification", Notification);
         }   // MsgDecode
     }   // class EmployeeReportDocument

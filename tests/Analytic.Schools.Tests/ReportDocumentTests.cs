@@ -23,6 +23,17 @@ namespace Analytic.Schools.Tests
         }
 
         [Fact]
+        public void EmployeeReportKeepsItsSsnDisplayChoices()
+        {
+            var report = new EmployeeReportDocument { DisplayPartialSsn = true, DisplayFullSsn = true, IncludeSsn = true };
+
+            var decoded = Wire.Send(report);
+
+            Assert.True(report.MsgEncode().Equals(decoded.MsgEncode()));
+            Assert.True(decoded.DisplayPartialSsn && decoded.DisplayFullSsn && decoded.IncludeSsn);
+        }
+
+        [Fact]
         public void ActivityReportRoundTripsItsDefinition()
         {
             var report = new ActivityReportDocument { Year = "2024", BudgetVersion = "Adopted", IDFormat = ActivityIDFormat.TransIDLineNo, ShowReference = true, BreakData = Breaks() };
