@@ -1,6 +1,6 @@
 /*
  * Stands in for IMessageBoxService where no window may be shown, such as in tests. ShowMessage
- * sets WasRun and completes at once with ResultToReturn, which stays OK unless a test changes it.
+ * shows nothing and completes at once with OK.
  */
 using System.Threading.Tasks;
 using System.Windows;
@@ -10,12 +10,8 @@ namespace Analytic.Schools.Wpf;
 
 public class TestingMessageBoxService : IMessageBoxService
 {
-    public bool WasRun { get; set; }
-    public MessageBoxResult ResultToReturn { get; set; } = MessageBoxResult.OK;
-
     public Task<MessageBoxResult> ShowMessage(string text, string caption, MessageBoxImage image = MessageBoxImage.None)
     {
-        WasRun = true;
-        return Task.FromResult(ResultToReturn);
+        return Task.FromResult(MessageBoxResult.OK);
     }
 }
