@@ -11,7 +11,6 @@ namespace Analytic.Engine
     {
         NoError = 0,
         LoginFailed = 21000,
-        LoginFailure = LoginFailed,
         EncryptionFailed = 12998,
         CertificateError = SecureSocket.AuthenticationErrorCode,
         AllConnectionFailure = 21001,

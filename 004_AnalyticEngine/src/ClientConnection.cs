@@ -742,7 +742,7 @@ namespace Analytic.Engine
                 // login not successful
                 ContinueReconnect = false;
                 string errorMsg = msg.MessageData.GetValue("##error", "Server login failed for the main socket.");
-                CallbackConnectionStatus(false, !HasLoggedInSuccessfully, (int)ConnectionErrors.LoginFailure, errorMsg);
+                CallbackConnectionStatus(false, !HasLoggedInSuccessfully, (int)ConnectionErrors.LoginFailed, errorMsg);
             }
         }
 
@@ -911,7 +911,7 @@ namespace Analytic.Engine
                 string errorMsg = msg.MessageData.GetValue("##error", "Connection login failed for the transaction socket.");
                 if (!IsStatusReconnectOnly)
                 {
-                    CallbackConnectionStatus(false, !HasLoggedInSuccessfully, (int)ConnectionErrors.LoginFailure, errorMsg);
+                    CallbackConnectionStatus(false, !HasLoggedInSuccessfully, (int)ConnectionErrors.LoginFailed, errorMsg);
                 }
             }
             IsStatusReconnectOnly = false;
