@@ -6,7 +6,7 @@
  */
 namespace Analytic.Engine
 {
-        using Analytic.Engine;
+    using Analytic.Engine;
     using Microsoft.Extensions.Logging;
     using System;
     using System.Collections.Generic;
