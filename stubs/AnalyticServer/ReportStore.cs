@@ -75,8 +75,8 @@ internal class ReportStore
                 if (!Folders.Any(x => x.GetString("ReportType") == reportType))
                     AddFolder(reportType, "Main", null);
                 var folderIDs = Folders.Where(x => x.GetString("ReportType") == reportType).Select(x => x.GetInt32("ID")).ToList();
-                reply.PutItem("FolderArray", Decode<ReportFolder>(Folders.Where(x => folderIDs.Contains(x.GetInt32("ID")))).MsgEncode());
-                reply.PutItem("ReportArray", Decode<ReportDocumentProperties>(Reports.Where(x => folderIDs.Contains(x.GetInt32("FolderID")))).MsgEncode());
+                reply.PutItem("FolderArray", MsgDataArray.CreateFromObjects(Folders.Where(x => folderIDs.Contains(x.GetInt32("ID")))).DecodeToList<ReportFolder>().MsgEncode());
+                reply.PutItem("ReportArray", MsgDataArray.CreateFromObjects(Reports.Where(x => folderIDs.Contains(x.GetInt32("FolderID")))).DecodeToList<ReportDocumentProperties>().MsgEncode());
                 break;
             case MsgTrans.TRANS_LOAD_REPORT:
                 reply.PutValue("Definition", Find(Reports, request.GetInt32("ID")).GetString("Definition"));
@@ -157,16 +157,6 @@ internal class ReportStore
         var ids = new List<int>();
         ids.MsgDecode(request.GetItem("IDArray"));
         return ids;
-    }
-
-    private static List<T> Decode<T>(IEnumerable<MsgDataMap> maps) where T : IMsgEncodable, new()
-    {
-        return maps.Select(map =>
-        {
-            var item = new T();
-            item.MsgDecode(map);
-            return item;
-        }).ToList();
     }
 
     /// <summary>
