@@ -74,8 +74,9 @@ internal class ReportStore
                 // starts.
                 if (!Folders.Any(x => x.GetString("ReportType") == reportType))
                     AddFolder(reportType, "Main", null);
-                var folderIDs = Folders.Where(x => x.GetString("ReportType") == reportType).Select(x => x.GetInt32("ID")).ToList();
-                reply.PutItem("FolderArray", MsgDataArray.CreateFromObjects(Folders.Where(x => folderIDs.Contains(x.GetInt32("ID")))).DecodeToList<ReportFolder>().MsgEncode());
+                var folders = Folders.Where(x => x.GetString("ReportType") == reportType).ToList();
+                var folderIDs = folders.Select(x => x.GetInt32("ID")).ToList();
+                reply.PutItem("FolderArray", MsgDataArray.CreateFromObjects(folders).DecodeToList<ReportFolder>().MsgEncode());
                 reply.PutItem("ReportArray", MsgDataArray.CreateFromObjects(Reports.Where(x => folderIDs.Contains(x.GetInt32("FolderID")))).DecodeToList<ReportDocumentProperties>().MsgEncode());
                 break;
             case MsgTrans.TRANS_LOAD_REPORT:
