@@ -8,14 +8,6 @@ namespace Analytic.Schools.Tests
 {
     public class EncodingRoundTripTests
     {
-        private static T SendAndDecode<T>(T source) where T : IMsgEncodable, new()
-        {
-            var bytes = ((MsgDataMap)source.MsgEncode()).ToBinary();
-            var decoded = new T();
-            decoded.MsgDecode(MsgDataMap.CreateFromBinary(bytes));
-            return decoded;
-        }
-
         [Fact]
         public void EmployeeWithNestedRecordsSurvivesBinaryRoundTrip()
         {
@@ -25,7 +17,7 @@ namespace Analytic.Schools.Tests
             employee.Jobs.Add(new Job { ID = 7, IsPrimaryJob = true, JobCode = "T100", StartDate = new DateTime(2015, 8, 17) });
             employee.ChangedFields["LastName"] = "Rivers";
 
-            var decoded = SendAndDecode(employee);
+            var decoded = Wire.Send(employee);
 
             Assert.True(employee.MsgEncode().Equals(decoded.MsgEncode()));
             Assert.Equal("State", Assert.Single(decoded.Degrees).School);
@@ -44,7 +36,7 @@ namespace Analytic.Schools.Tests
             report.PageSettings.PaperSize = new PaperSize("Legal", 850, 1400);
             report.PageSettings.Margins.Left = 125;
 
-            var decoded = SendAndDecode(report);
+            var decoded = Wire.Send(report);
 
             Assert.True(report.MsgEncode().Equals(decoded.MsgEncode()));
             var column = Assert.Single(decoded.Columns);
