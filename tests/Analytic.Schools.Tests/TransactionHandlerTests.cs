@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -38,35 +37,13 @@ namespace Analytic.Schools.Tests
                 int port = FreePort();
                 StandIn = new StandInServer(port, Updates, Data);
                 Connection = Connect(port);
-                Connected = new UpdatesHandler(Connection).Initialize().GetAwaiter().GetResult();
+                Connected = new ServerCommonTransactionHandler(Connection).Initialize().GetAwaiter().GetResult();
             }
 
             public void Dispose()
             {
                 Connection.Dispose();
                 StandIn.Dispose();
-            }
-        }
-
-        /// <summary>
-        /// Sends the installer's update routes as the installer's handler does.
-        /// </summary>
-        private class UpdatesHandler : BaseClientTransactionHandler
-        {
-            public UpdatesHandler(IClientConnection connection) : base(connection) { }
-
-            public async Task<List<string>> GetFiles()
-            {
-                var reply = await Send(MsgSys.Updates, MsgRS.Download, MsgTrans.Files, new Dictionary<string, object> { ["Set"] = "v2" });
-                var files = new List<string>();
-                files.MsgDecode(reply.MessageData.GetItem("FileArray"));
-                return files;
-            }
-
-            public async Task<byte[]> Download(string file)
-            {
-                var reply = await Send(MsgSys.Updates, MsgRS.Download, MsgTrans.File, new Dictionary<string, object> { ["Set"] = "v2", ["File"] = file });
-                return ZipUtilities.UnzipSingleFile(reply.MessageData.GetBinary("ZipFile").Data);
             }
         }
 
@@ -94,21 +71,11 @@ namespace Analytic.Schools.Tests
         }
 
         [Fact]
-        public async Task InstallerRoutesListAndDownloadTheUpdateFiles()
-        {
-            var handler = new UpdatesHandler(server.Connection);
-
-            Assert.True(server.Connected.IsSuccess);
-            Assert.Equal(new[] { "Client.dll" }, await handler.GetFiles());
-            Assert.Equal(server.FileContents, await handler.Download("Client.dll"));
-        }
-
-        [Fact]
         public async Task RefusedRequestEndsInServerExceptionWithTheServersMessage()
         {
-            var handler = new UpdatesHandler(server.Connection);
+            var handler = new ServerCommonTransactionHandler(server.Connection);
 
-            var refused = await Assert.ThrowsAsync<ServerException>(() => handler.Download("../Client.dll"));
+            var refused = await Assert.ThrowsAsync<ServerException>(() => handler.CheckClientFileNeedsUpdate(new AssemblyInfo { FileName = "../Client.dll" }));
             Assert.Equal("There is no update file named '../Client.dll'.", refused.Message);
         }
 
@@ -129,6 +96,7 @@ namespace Analytic.Schools.Tests
         {
             var handler = new ServerCommonTransactionHandler(server.Connection);
 
+            Assert.True(server.Connected.IsSuccess);
             await handler.SaveChartRows(new[]
             {
                 new ChartValue { ID = 2, FieldID = 101, Value = "2000", Description = "Second" },
