@@ -1,5 +1,4 @@
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using Analytic.Engine;
@@ -9,15 +8,6 @@ namespace Analytic.Schools.Tests
 {
     public class ApiEmailerTests
     {
-        private static int FreePort()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
-        }
-
         private static async Task<GenericResult> Send(int port, string token)
         {
             var original = ApiEmailer.BaseUrl;
@@ -37,7 +27,7 @@ namespace Analytic.Schools.Tests
         // A mail API on 127.0.0.1 that answers "success" only to a well-formed, authorized request.
         private static async Task<GenericResult> SendThroughLocalApi(string token)
         {
-            int port = FreePort();
+            int port = TransactionHandlerTests.FreePort();
             using var listener = new HttpListener();
             listener.Prefixes.Add($"http://127.0.0.1:{port}/");
             listener.Start();
@@ -77,7 +67,7 @@ namespace Analytic.Schools.Tests
         [Fact]
         public async Task SendReportsAnUnreachableApi()
         {
-            var result = await Send(FreePort(), "secret");
+            var result = await Send(TransactionHandlerTests.FreePort(), "secret");
 
             Assert.False(result.IsSuccess);
             Assert.NotEmpty(Assert.Single(result.Messages));

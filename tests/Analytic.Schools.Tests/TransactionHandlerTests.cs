@@ -54,7 +54,7 @@ namespace Analytic.Schools.Tests
             this.server = server;
         }
 
-        private static int FreePort()
+        internal static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
