@@ -2,11 +2,12 @@
  * A window without the system frame, drawn with its own TitleBar. Once loaded it finds the TitleBar
  * among its children and wires that bar's buttons to itself: close goes through OnCloseClicked,
  * minimise, maximise and restore change WindowState, and each state change is shown back on the
- * bar. Dragging the bar moves the window. AutoSetPosition centres the window on its owner when it
- * is first shown.
+ * bar, and the bar's text follows the window's Title. Dragging the bar moves the window.
+ * AutoSetPosition centres the window on its owner when it is first shown.
  */
 using System;
 using System.Windows;
+using System.Windows.Data;
 using System.Windows.Input;
 using Analytic.Engine.Wpf;
 
@@ -42,6 +43,7 @@ public class CustomWindow : Window
         if (titleBar == null)
             return;
 
+        titleBar.SetBinding(TitleBar.TextProperty, new Binding(nameof(Title)) { Source = this });
         titleBar.CloseClicked += (s, a) => OnCloseClicked();
         titleBar.MinimizeClicked += (s, a) => WindowState = WindowState.Minimized;
         titleBar.MaximizeClicked += (s, a) => WindowState = WindowState.Maximized;

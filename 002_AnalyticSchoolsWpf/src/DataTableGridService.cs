@@ -31,6 +31,7 @@ public class DataTableGridService : IDataTableGridService
             }
         };
 
+        window.Grid.CanUserReorderColumns = !window.ViewModel.DisableColumnReordering;
         window.ViewModel.ViewEmployeeRequested += this.OnViewEmployeeRequested;
 
         window.Show();

@@ -77,7 +77,7 @@ internal partial class DataTableGridWindow : CustomWindow
         if (e.Column is not DataGridTextColumn textColumn) return;
 
         // Only the text after the first bar is shown, so "Totals|Score" appears as "Score"; the
-        // binding below still uses the full name.
+        // binding below, and so the column's SortMemberPath, still uses the full name.
         if (column.ColumnName.Contains("|"))
         {
             e.Column.Header = column.ColumnName.Substring(column.ColumnName.IndexOf("|") + 1);
@@ -104,9 +104,9 @@ internal partial class DataTableGridWindow : CustomWindow
         else if (column.IsNumeric)
         {
             Style style = new(typeof(DataGridCell), cellStyle);
-            var ending = column.AddCommas ? "N" : "D";
+            var ending = column.AddCommas ? "N" : "F";
             // The decimal count is appended to the format letter, so DecimalPlaces 2 with commas
-            // gives "N2" and 1234.5 shows as "1,234.50".
+            // gives "N2" and 1234.5 shows as "1,234.50"; without commas "F2" shows "1234.50".
             textColumn.Binding.StringFormat = $"{ending}{column.DecimalPlaces}";
             if (column.CanTotal)
             {
@@ -182,7 +182,7 @@ internal partial class DataTableGridWindow : CustomWindow
         this.Grid.Columns.Clear();
         foreach (string visibleColumnName in this.ViewModel.VisibleColumns)
         {
-            var foundColumn = currentColumns.FirstOrDefault(x => (string)x.Header == visibleColumnName);
+            var foundColumn = currentColumns.FirstOrDefault(x => x.SortMemberPath == visibleColumnName);
             if (foundColumn != null)
             {
                 foundColumn.Visibility = Visibility.Visible;

@@ -59,7 +59,7 @@ namespace Analytic.Schools.Wpf
             var size = Math.Abs(data.Stride) * image.Height;
             var rgba = new byte[size];
             Marshal.Copy(data.Scan0, rgba, 0, size);
-            Enumerable.Range(0, rgba.Length / 4).Select(x => new { R = rgba[x * 4 + 0], G = rgba[x * 4 + 1], B = rgba[x * 4 + 2], A = rgba[x * 4 + 3],
+            Enumerable.Range(0, rgba.Length / 4).Select(x => new { R = rgba[x * 4 + 2], G = rgba[x * 4 + 1], B = rgba[x * 4 + 0], A = rgba[x * 4 + 3],
                 MakeTransparent = new Action(() => rgba[x * 4 + 3] = 0) }).AsParallel().ForAll(p =>
                 {
                     var max = Math.Max(Math.Max(p.R, p.G), p.B);

@@ -68,7 +68,8 @@ namespace Analytic.Schools.Wpf
 
         private void OnAdd(object sender, RoutedEventArgs e)
         {
-            if (AvailableTree.SelectedItem is not PickerItem available || PickedItems is null)
+            if (AvailableTree.SelectedItem is not PickerItem available || PickedItems is null
+                || PickedItems.Any(x => x.Category == available.Category && x.Text == available.Text))
                 return;
 
             var item = new PickerItem { Category = available.Category, Text = available.Text };

@@ -182,6 +182,7 @@ internal class PrintPreviewViewModel : ObservableObject
                 return;
             _pageCount = value;
             OnPropertyChanged(nameof(PageCount));
+            NotifyNavigationCommands();
         }
     }
 
