@@ -1,16 +1,21 @@
 /*
  * Stand-in for the Behavior and Behavior<T> classes of the Microsoft.Xaml.Behaviors.Wpf package,
  * which the package registry does not serve. A behavior attaches to one object at a time: Attach
- * stores the object and runs OnAttached, Detach runs OnDetaching and forgets the object.
+ * stores the object and runs OnAttached, Detach runs OnDetaching and forgets the object. A behavior
+ * is a Freezable, so that in a BehaviorCollection it takes its object as inheritance context and
+ * a binding on its properties resolves against that object's DataContext.
  */
 using System;
 using System.Windows;
+using System.Windows.Media.Animation;
 
 namespace Microsoft.Xaml.Behaviors;
 
-public abstract class Behavior : DependencyObject
+public abstract class Behavior : Animatable
 {
     private DependencyObject? associatedObject;
+
+    protected override Freezable CreateInstanceCore() => (Freezable)Activator.CreateInstance(GetType())!;
 
     protected DependencyObject? AssociatedDependencyObject => associatedObject;
 

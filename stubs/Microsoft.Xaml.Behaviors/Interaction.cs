@@ -1,10 +1,15 @@
 /*
  * Stand-in for Interaction and BehaviorCollection of the Microsoft.Xaml.Behaviors.Wpf package.
  * GetBehaviors keeps one collection per object in an attached property; adding a behavior to it
- * attaches the behavior to that object, and removing one detaches it.
+ * attaches the behavior to that object, and removing one detaches it. The collection is a
+ * FreezableCollection held in a dependency property of its object, so it hands that object on to
+ * its behaviors as their inheritance context. XAML may name the package's own XML namespace.
  */
-using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.Windows;
+using System.Windows.Markup;
+
+[assembly: XmlnsDefinition("http://schemas.microsoft.com/xaml/behaviors", "Microsoft.Xaml.Behaviors")]
 
 namespace Microsoft.Xaml.Behaviors;
 
@@ -27,24 +32,23 @@ public static class Interaction
     }
 }
 
-public class BehaviorCollection : Collection<Behavior>
+public class BehaviorCollection : FreezableCollection<Behavior>
 {
     private readonly DependencyObject owner;
 
     internal BehaviorCollection(DependencyObject owner)
     {
         this.owner = owner;
+        ((INotifyCollectionChanged)this).CollectionChanged += OnCollectionChanged;
     }
 
-    protected override void InsertItem(int index, Behavior item)
+    private void OnCollectionChanged(object? sender, NotifyCollectionChangedEventArgs e)
     {
-        item.Attach(owner);
-        base.InsertItem(index, item);
+        foreach (Behavior item in e.OldItems ?? Array.Empty<Behavior>())
+            item.Detach();
+        foreach (Behavior item in e.NewItems ?? Array.Empty<Behavior>())
+            item.Attach(owner);
     }
 
-    protected override void RemoveItem(int index)
-    {
-        this[index].Detach();
-        base.RemoveItem(index);
-    }
+    protected override Freezable CreateInstanceCore() => new BehaviorCollection(owner);
 }
