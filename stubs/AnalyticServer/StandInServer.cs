@@ -9,6 +9,7 @@
 using System.Net;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
+using System.Text.RegularExpressions;
 using Analytic.Engine;
 using Analytic.Schools;
 
@@ -29,7 +30,7 @@ public class StandInServer : IDisposable
 
     public StandInServer(int port, string updatesFolder, string dataFolder)
     {
-        UpdatesFolder = Path.GetFullPath(updatesFolder);
+        UpdatesFolder = Path.TrimEndingDirectorySeparator(Path.GetFullPath(updatesFolder));
         DataFolder = Path.GetFullPath(dataFolder);
         Directory.CreateDirectory(DataFolder);
         Reports = new ReportStore(DataFolder);
@@ -93,8 +94,18 @@ public class StandInServer : IDisposable
         {
             lock (MainConnections) MainConnections.Remove(socketID);
         };
-        connection.MsgReceived += (s, e) => connection.SendMsg(Answer(e.Msg, connection.LoginString));
+        connection.MsgReceived += (s, e) => connection.SendMsg(Answer(e.Msg, UserIDOf(connection.LoginString)));
         connection.StartReceiving();
+    }
+
+    /// <summary>
+    /// The UserID='…' field of a login string as LoginString.Create writes it; a login string
+    /// without that field is taken as the user ID itself.
+    /// </summary>
+    private static string UserIDOf(string loginString)
+    {
+        Match field = Regex.Match(loginString, "UserID='([^']*)'");
+        return field.Success ? field.Groups[1].Value : loginString;
     }
 
     private Msg Answer(Msg request, string userID)
