@@ -15,6 +15,11 @@ namespace Analytic.Schools.Wpf
     /// </summary>
     public partial class UnhandledExceptionWindow : Window
     {
+        /// <summary>
+        /// Where the error report is posted; a program or a run points it at this machine.
+        /// </summary>
+        public static string ErrorReportUrl { get; set; } = "https://api.errorreports.example/error-report";
+
         private Session Session { get; set; }
         private string InfoText { get; set; } = "";
         public UnhandledExceptionWindow(Exception exception, Session session)
@@ -46,7 +51,7 @@ namespace Analytic.Schools.Wpf
             {
                 Thread.CurrentThread.IsBackground = true;
 
-                string endpoint = "https://api.errorreports.example/error-report";
+                string endpoint = ErrorReportUrl;
 
                 try
                 {
