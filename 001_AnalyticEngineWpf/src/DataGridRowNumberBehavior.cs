@@ -18,6 +18,13 @@ public class DataGridRowNumberBehavior : Behavior<DataGrid>
         AssociatedObject.ItemContainerGenerator.ItemsChanged += HandleItemsChanged;
     }
 
+    protected override void OnDetaching()
+    {
+        AssociatedObject.LoadingRow -= OnLoadingRow;
+        AssociatedObject.ItemContainerGenerator.ItemsChanged -= HandleItemsChanged;
+        base.OnDetaching();
+    }
+
     private void HandleItemsChanged(object sender, ItemsChangedEventArgs e)
     {
         var children = VisualControlFinder.FindVisualChildren<DataGridRow>(AssociatedObject);
