@@ -22,6 +22,7 @@ public class EditCellOnSingleClickBehavior : Behavior<DataGrid>
 
     protected override void OnDetaching()
     {
+        AssociatedObject.RemoveHandler(DataGridCell.SelectedEvent, new System.Windows.RoutedEventHandler(OnCellSelected));
         base.OnDetaching();
     }
 
