@@ -196,10 +196,13 @@ namespace Analytic.Engine.Wpf
                 return;
 
             // With exactly one selected cell, that cell's row item becomes SelectedObject; with
-            // none or several, the grid's SelectedItem is set to null instead.
+            // none or several, SelectedObject and the grid's SelectedItem are set to null instead.
             var count = SelectedCells.Count;
             if (count > 1 || count == 0)
+            {
+                SelectedObject = null;
                 SelectedItem = null;
+            }
             else
                 SelectedObject = SelectedCells[0].Item;
         }
@@ -243,22 +246,22 @@ namespace Analytic.Engine.Wpf
             if (e.Key == Key.Up)
             {
                 if (rowIndex > 0)
-                    CurrentCell = new DataGridCellInfo(CurrentCell.Item, CurrentCell.Column);
+                    CurrentCell = new DataGridCellInfo(Items[rowIndex - 1], CurrentCell.Column);
             }
             else if (e.Key == Key.Down)
             {
                 if (rowIndex >= 0 && rowIndex < (Items.Count - 1))
-                    CurrentCell = new DataGridCellInfo(CurrentCell.Item, CurrentCell.Column);
+                    CurrentCell = new DataGridCellInfo(Items[rowIndex + 1], CurrentCell.Column);
             }
             else if (e.Key == Key.Left && CurrentTextBox.CaretIndex == 0)
             {
                 if (columnIndex > 0)
-                    CurrentCell = new DataGridCellInfo(CurrentCell.Item, CurrentCell.Column);
+                    CurrentCell = new DataGridCellInfo(CurrentCell.Item, ColumnFromDisplayIndex(columnIndex - 1));
             }
             else if (e.Key == Key.Right && CurrentTextBox.CaretIndex >= CurrentTextBox.Text.Length)
             {
                 if (columnIndex >= 0 && columnIndex < (Columns.Count - 1))
-                    CurrentCell = new DataGridCellInfo(CurrentCell.Item, CurrentCell.Column);
+                    CurrentCell = new DataGridCellInfo(CurrentCell.Item, ColumnFromDisplayIndex(columnIndex + 1));
             }
         }
 
