@@ -7,6 +7,7 @@
  */
 using System;
 using System.Windows;
+using System.Windows.Automation;
 using System.Windows.Automation.Peers;
 using System.Windows.Automation.Provider;
 using System.Windows.Controls;
@@ -78,9 +79,9 @@ namespace Analytic.Engine.Wpf
                 if (peer.GetPattern(PatternInterface.Invoke) is IInvokeProvider invokeProv)
                     invokeProv.Invoke();
             }
-            catch (Exception)
+            catch (ElementNotEnabledException)
             {
-                // On any failure, including an exception from ShiftClickCommand, the event is left
+                // When the peer reports the button as not enabled, the event is left
                 // unhandled so WPF's normal mouse handling runs.
                 e.Handled = false;
             }
