@@ -53,6 +53,7 @@ public class RemoveConsecutiveSeparatorBehavior : Behavior<FrameworkElement>
             child.IsVisibleChanged -= HandleChildVisiblityChanged;
         }
         var children = GetChildren();
+        PreviousChildren = children;
 
         // Separators are skipped because only showing or hiding real items changes which
         // separators are redundant.
