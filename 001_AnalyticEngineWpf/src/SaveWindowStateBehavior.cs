@@ -87,6 +87,14 @@ public class SaveWindowStateBehavior : Behavior<Window>
         LoadSettings();
     }
 
+    protected override void OnDetaching()
+    {
+        AssociatedObject.SizeChanged -= Window_SizeChanged;
+        AssociatedObject.StateChanged -= Window_StateChanged;
+        AssociatedObject.LocationChanged -= OnLocationChanged;
+        base.OnDetaching();
+    }
+
     private void OnLocationChanged(object sender, System.EventArgs e)
     {
         SaveSettings();
