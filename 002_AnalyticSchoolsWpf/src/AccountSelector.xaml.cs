@@ -218,7 +218,11 @@ namespace Analytic.Schools.Wpf
 			}
 
 			if (AccountSelection == null)
+			{
+				IncludeTable = includeTable;
+				ExcludeTable = excludeTable;
 				return;
+			}
 
 			foreach (var encodedAccount in AccountSelection.IncludeAccounts)
 			{
