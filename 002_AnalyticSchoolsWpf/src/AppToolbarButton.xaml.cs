@@ -59,6 +59,8 @@ public partial class AppToolbarButton : UserControl
 
     private void Initialize(object sender, RoutedEventArgs e)
     {
+        Loaded -= Initialize;
+
         // This behavior gets the same top placement and this control as its target, so a
         // left-click menu appears where a right-click menu would.
         LeftClickContextMenuBehavior leftClickContextMenuBehavior = new LeftClickContextMenuBehavior
