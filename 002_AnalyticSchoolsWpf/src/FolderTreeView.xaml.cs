@@ -10,6 +10,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -51,6 +52,8 @@ namespace Analytic.Schools.Wpf
         private static void OnFoldersChanged(DependencyObject o, DependencyPropertyChangedEventArgs e)
         {
             var source = (FolderTreeView)o;
+            if (e.OldValue is ObservableCollection<IFolder> oldValue)
+                oldValue.CollectionChanged -= source.OnFoldersCollectionChanged;
             var newValue = (ObservableCollection<IFolder>)e.NewValue;
             source.HandleFolderCollectionChanged(newValue);
         }
@@ -162,13 +165,16 @@ namespace Analytic.Schools.Wpf
 
             // Any add, remove, move or reset rebuilds the whole tree from the sender rather than
             // applying the single change.
-            folders.CollectionChanged += (sender, args) =>
-            {
-                if (sender != null)
-                    CreateFolderTree((ObservableCollection<IFolder>)sender);
-            };
+            folders.CollectionChanged -= OnFoldersCollectionChanged;
+            folders.CollectionChanged += OnFoldersCollectionChanged;
 
             CreateFolderTree(folders);
+        }
+
+        private void OnFoldersCollectionChanged(object? sender, NotifyCollectionChangedEventArgs args)
+        {
+            if (sender != null)
+                CreateFolderTree((ObservableCollection<IFolder>)sender);
         }
 
         private void HandleSelectedFolderChanged()
@@ -343,9 +349,9 @@ namespace Analytic.Schools.Wpf
                     return s ?? "";
 
                 var numLen = 0;
-                // The loop stops before index 0, so the first character is never counted: '123'
-                // gives a run of two and becomes '10000000023'.
-                for (var i = s.Length - 1; i > 0 && char.IsDigit(s[i]); i--)
+                // The loop counts the trailing run of digits down to and including index 0: '123'
+                // gives a run of three and becomes '0000000123'.
+                for (var i = s.Length - 1; i >= 0 && char.IsDigit(s[i]); i--)
                     numLen++;
                 
                 // No trailing digits, or a run longer than ten, leaves the name as is; leading
