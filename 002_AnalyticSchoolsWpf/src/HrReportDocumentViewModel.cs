@@ -519,7 +519,7 @@ namespace Analytic.Schools.Wpf
                     return;
                 }
                 
-                Report!.MessageBoxService.ShowMessage("The employee and position Finds have been saved to this report", "Error", MessageBoxImage.Error);
+                Report!.MessageBoxService.ShowMessage("The employee and position Finds have been saved to this report", "Success", MessageBoxImage.Information);
             }
             finally
             {
