@@ -77,9 +77,11 @@ namespace Analytic.Schools.Wpf
         {
             var stretchRect = StretchImageCoordinates(background.Width, background.Height, input.Width, input.Height);
             var final = new Bitmap(input.Width, input.Height, PixelFormat.Format32bppArgb);
-            var gr = Graphics.FromImage(final);
-            gr.DrawImage(background, stretchRect);
-            gr.DrawImage(input, new Point(0, 0));
+            using ( var gr = Graphics.FromImage(final) )
+            {
+                gr.DrawImage(background, stretchRect);
+                gr.DrawImage(input, new Point(0, 0));
+            }
             return final;
         }
 
@@ -120,8 +122,10 @@ namespace Analytic.Schools.Wpf
         {
             var shrink = ShrinkToFitImageCoordinates(image.Width, image.Height, width, height, true);
             var final = new Bitmap((int)shrink.Width, (int)shrink.Height);
-            var gr = Graphics.FromImage(final);
-            gr.DrawImage(image, new RectangleF(0, 0, shrink.Width, shrink.Height));
+            using ( var gr = Graphics.FromImage(final) )
+            {
+                gr.DrawImage(image, new RectangleF(0, 0, shrink.Width, shrink.Height));
+            }
             return final;
         }
 
@@ -155,9 +159,11 @@ namespace Analytic.Schools.Wpf
             }
 
             var final = new Bitmap(width, height);
-            var gr = Graphics.FromImage(final);
-            var stretchRect = StretchImageCoordinates(image.Width, image.Height, width, height);
-            gr.DrawImage(image, stretchRect);
+            using ( var gr = Graphics.FromImage(final) )
+            {
+                var stretchRect = StretchImageCoordinates(image.Width, image.Height, width, height);
+                gr.DrawImage(image, stretchRect);
+            }
             return final;
         }
     }
