@@ -97,7 +97,7 @@ namespace Analytic.Schools.Wpf
             var app = (AppID)e.Argument;
 
             ClientNamedPipeWrapper wrapper;
-            lock(this.ServerAppPipes)
+            lock(this.AppPipesLock)
             {
                 wrapper = this.ClientAppPipes[app];
             }
@@ -133,6 +133,9 @@ namespace Analytic.Schools.Wpf
                         });
                     }
                 }
+
+                wrapper.Reader.Dispose();
+                wrapper.ClientStream.Dispose();
             }
 
         }
@@ -147,7 +150,7 @@ namespace Analytic.Schools.Wpf
             var app = (AppID)e.Argument;
 
             ServerNamedPipeWrapper wrapper;
-            lock(this.ServerAppPipes)
+            lock(this.AppPipesLock)
             {
                 wrapper = this.ServerAppPipes[app];
             }
@@ -183,14 +186,17 @@ namespace Analytic.Schools.Wpf
                                 wrapper.Writer.WriteLine(msg);
                             }
 
-                            if (wrapper.MessageToSend != "")
+                            lock(wrapper.ThreadLock)
                             {
-                                wrapper.MessageToSend = "";
+                                if (wrapper.MessageToSend == msg)
+                                {
+                                    wrapper.MessageToSend = "";
+                                }
                             }
                         }
-                        catch (IOException exc)
+                        catch (IOException)
                         {
-                            if (exc.Message.Contains("is broken"))
+                            if (!wrapper.ServerStream.IsConnected)
                             {
                                 Trace.WriteLine("disc");
                                 wrapper.ServerStream.Disconnect();
