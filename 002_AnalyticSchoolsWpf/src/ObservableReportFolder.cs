@@ -38,6 +38,7 @@ namespace Analytic.Schools.Wpf
     {
       Documents.Add(document);
       document.SelectedChanged += HandleDocumentSelectedChanged;
+      OnPropertyChanged(nameof(CanBeDeleted));
     }
 
     private void HandleDocumentSelectedChanged(object? sender, EventArgs e)
