@@ -56,6 +56,22 @@ internal class PrintPreviewViewModel : ObservableObject
         }
     }
 
+    /// <summary>
+    /// Releases the document and deletes the temp file that FileBinary wrote; the window calls
+    /// this once it has closed.
+    /// </summary>
+    public void DeleteTempFile()
+    {
+        (PdfDocument as IDisposable)?.Dispose();
+        try
+        {
+            File.Delete(PdfPath);
+        }
+        catch (IOException)
+        {
+        }
+    }
+
     private ZoomMode _zoomMode;
 
     public ZoomMode ZoomMode

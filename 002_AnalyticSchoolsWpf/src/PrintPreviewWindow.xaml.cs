@@ -14,6 +14,7 @@ namespace Analytic.Schools.Wpf
             InitializeComponent();
             ViewModel = new PrintPreviewViewModel(saveFileService);
             DataContext = ViewModel;
+            Closed += delegate { ViewModel.DeleteTempFile(); };
         }
     }
 }
