@@ -47,7 +47,9 @@ internal class ReportFontsService : IReportFontsService
 
         if (this.Dialog.ViewModel.WasOkClicked)
         {
+            var hiddenFonts = this.Document.Fonts.Where(x => x.DisplayName == "").ToList();
             this.Document.Fonts.Clear();
+            this.Document.Fonts.AddRange(hiddenFonts);
             this.Document.Fonts.AddRange(this.Dialog.ViewModel.Fonts.Select(x => x.Clone()));
 
             this.CompletionSource.TrySetResult(true);
