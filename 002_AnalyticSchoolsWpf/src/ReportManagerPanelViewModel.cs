@@ -484,8 +484,12 @@ namespace Analytic.Schools.Wpf
                 }
             }
 
-            // forceSelectFolderId only applies when nothing is selected at this point; an already
-            // set SelectedFolder is kept and the ID is ignored. An ID with no matching folder
+            // A previously selected folder is re-selected through its rebuilt wrapper, matched by
+            // ID; if it no longer exists, nothing is selected at this point.
+            SelectedFolder = Folders.FirstOrDefault(x => x.ID == SelectedFolder?.ID);
+
+            // forceSelectFolderId only applies when nothing is selected at this point; a
+            // re-selected folder is kept and the ID is ignored. An ID with no matching folder
             // yields null, and control falls through to the Main fallback.
             if (SelectedFolder is null && forceSelectFolderId is not null)
             {
