@@ -74,7 +74,7 @@ public class StoredSettings: ISettings
         return document;
     }
 
-    private void SaveDocument(XmlDocument document)
+    private bool SaveDocument(XmlDocument document)
     {
         try
         {
@@ -83,7 +83,9 @@ public class StoredSettings: ISettings
         catch (Exception ex)
         {
             Trace.WriteLine("Exception: " + ex.Message);
+            return false;
         }
+        return true;
     }
 
     public string GetValue(string key, string defaultValue = "")
@@ -149,7 +151,6 @@ public class StoredSettings: ISettings
             root.AppendChild(element);
         }
 
-        SaveDocument(document);
-        return true;
+        return SaveDocument(document);
     }
 }
