@@ -647,6 +647,7 @@ namespace Analytic.Schools.Wpf
                     this.ItemSaved?.Invoke(this, EventArgs.Empty);
                 }))
                 {
+                    this.IsSaving = false;
                     return;
                 }
 
