@@ -3,7 +3,7 @@
  * and overlay support. Every property follows one pattern: return on an equal value, store it,
  * then raise PropertyChanged. The parameterless constructor gives each window its own
  * WindowOverlayDisplayer. The overload taking an IModalDialogGlobalOverlay chains to it, registers
- * that displayer with the global overlay and unregisters it when the window starts closing.
+ * that displayer with the global overlay and unregisters it once the window has closed.
  * SetOverlayDisplayer hands the same displayer to a service, and OverlayContainer searches the
  * visual tree for the overlay panel anew on each access.
  */
@@ -485,12 +485,12 @@ public class TitledCustomWindow : CustomWindow, INotifyPropertyChanged, IOverlay
       :this ()
    {
       // Registration happens once per window, at construction. A null modalDialogGlobalOverlay
-      // throws NullReferenceException here, before the Closing handler is attached.
+      // throws NullReferenceException here, before the Closed handler is attached.
       modalDialogGlobalOverlay.AddOverlayDisplayer(OverlayDisplayer);
-      // Removal is tied to Closing, which fires before the window closes. The handler reads
+      // Removal is tied to Closed, which fires once the window has closed. The handler reads
       // OverlayDisplayer at that moment, so the displayer removed is whichever one the property
       // then holds.
-      Closing += delegate
+      Closed += delegate
       {
          modalDialogGlobalOverlay.RemoveOverlayDisplayer(OverlayDisplayer);
       };
