@@ -77,13 +77,13 @@ namespace Analytic.Schools.Wpf
                 Trace.WriteLine($"undo: invalid index -- back to zero, UHC={States.Count}, UI={Index}");
             }
 
-            return States[Index];
+            return ActiveState;
         }
 
         public string Redo()
         {
             if (!CanRedo)
-                return States[Index];
+                return ActiveState;
 
             Index++;
             Trace.WriteLine($"redo starting, UHC={States.Count}, UI={Index}");
