@@ -125,9 +125,10 @@ namespace Analytic.Engine {
 
         // encrypt and save memory buffer (decrypted data) to file
         var encryptedData = TEAEncryption.EncryptBuffer(bytes, 0, bytes.Length, s_key);
-        var fileStream = new FileStream(_path, FileMode.Create, FileAccess.Write);
-        fileStream.Write(encryptedData, 0, encryptedData.Length);
-        fileStream.Close();
+        using (var fileStream = new FileStream(_path, FileMode.Create, FileAccess.Write)) {
+          fileStream.Write(encryptedData, 0, encryptedData.Length);
+          fileStream.Close();
+        }
       }
 
       _isOpen = false;
