@@ -44,7 +44,10 @@ namespace Analytic.Engine {
 						}
 						
 						Logger?.LogDebug("ConnectionPool: Dequeuing one connection out of " + FreeConnections.Count);
-						ClientConnection connection = FreeConnections.Dequeue();
+						ClientConnection connection;
+						lock(FreeConnections) {
+							connection = FreeConnections.Dequeue();
+						}
 
 						if(connection.IsDisposed || !connection.IsConnected) {
 							Logger?.LogInformation($"ConnectionPool: The connection ID {connection.ID} we grabbed was not connected, so get rid of it");
@@ -93,7 +96,7 @@ namespace Analytic.Engine {
 				Logger?.LogError("ConnectionPool: EXCEPTION: {message}", ex.Message);
 
 				if(exceptionOnFail) {
-					throw new MessagingException("The connection pool could not establish a connection to the server."); // wrap the exception and rethrow
+					throw new MessagingException($"The connection pool could not establish a connection to the server. {ex.Message}"); // wrap the exception and rethrow
 				}
 
 				return null;
