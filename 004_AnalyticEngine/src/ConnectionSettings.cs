@@ -32,10 +32,19 @@ namespace Analytic.Engine {
 						_serverList.Add(new ServerAddress { Hostname = hostname, IPEndPoint = new IPEndPoint(asIP, port) });
 					}
 				}
+				else if(IPAddress.TryParse(hostname, out IPAddress? asIP6)) {
+					_serverList.Add(new ServerAddress { Hostname = hostname, IPEndPoint = new IPEndPoint(asIP6, port) });
+				}
 				else {
 					IPHostEntry hostEntry = Dns.GetHostEntry(hostname);
+					int countBefore = _serverList.Count;
 					foreach(IPAddress addr in hostEntry.AddressList) { // typically gets both IPv4 and IPv6 address
 						if(ip4.Match(addr.ToString()).Success) {
+							_serverList.Add(new ServerAddress { Hostname = hostname, IPEndPoint = new IPEndPoint(addr, port) });
+						}
+					}
+					if(_serverList.Count == countBefore) { // no IPv4 address, use the IPv6 addresses
+						foreach(IPAddress addr in hostEntry.AddressList) {
 							_serverList.Add(new ServerAddress { Hostname = hostname, IPEndPoint = new IPEndPoint(addr, port) });
 						}
 					}
