@@ -98,7 +98,9 @@ namespace Analytic.Engine {
 					}
 					break;
 				case SqlDbType.Decimal:
-					str += $"({Length}, {Scale})";
+					if(Length > 0) {
+						str += $"({Length}, {Scale})";
+					}
 					break;
 				case SqlDbType.Time:
 					str += "(4)"; // SQL Server not allowing precision > 4, linq2db expecting precision == 7
