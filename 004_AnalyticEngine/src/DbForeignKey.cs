@@ -22,7 +22,8 @@ namespace Analytic.Engine {
 			string dependentFieldNames = "[" + DependentFields.Select(x => x.FieldName).ToString("], [") + "]";
 			string principleFieldNames = "[" + PrincipleFields.Select(x => x.FieldName).ToString("], [") + "]";
 
-			string statement = $"ALTER TABLE {dbName}.dbo.[{dependentTableName}] WITH CHECK ADD CONSTRAINT [FK_{dependentTableName}_{principleTableName}] FOREIGN KEY ({dependentFieldNames}) REFERENCES {dbName}.dbo.[{principleTableName}] ({principleFieldNames}) ";
+			string constraintName = string.IsNullOrEmpty(ConstraintName) ? $"FK_{dependentTableName}_{principleTableName}" : ConstraintName;
+			string statement = $"ALTER TABLE {dbName}.dbo.[{dependentTableName}] WITH CHECK ADD CONSTRAINT [{constraintName}] FOREIGN KEY ({dependentFieldNames}) REFERENCES {dbName}.dbo.[{principleTableName}] ({principleFieldNames}) ";
 
 			switch(DeleteAction) {
 				case DbForeignKeyAction.Cascade:
