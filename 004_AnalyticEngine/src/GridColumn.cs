@@ -57,6 +57,7 @@ namespace Analytic.Engine
 			AddCommas = column.AddCommas;
 			CanTotal = column.CanTotal;
 			SetZeroAsDash = column.SetZeroAsDash;
+			CustomHeaderText = column.CustomHeaderText;
 		}
 
 		public MsgData MsgEncode()
