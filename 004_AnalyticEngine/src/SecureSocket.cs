@@ -131,6 +131,9 @@ namespace Analytic.Engine
             if (TcpClient != null)
                 TcpClient.Close();
 
+            if (Interlocked.Exchange(ref _isDisposed, 0) != 0)
+                GC.ReRegisterForFinalize(this);
+
             TcpClient = new TcpClient(remoteEndPoint.AddressFamily);
             try
             {
@@ -206,9 +209,10 @@ namespace Analytic.Engine
                 // itself was cleared just above.
                 SocketStream = result.AsyncState as SslStream;
 
+                SocketStream?.EndAuthenticateAsClient(result);
+
                 if (SocketStream?.IsAuthenticated ?? false)
                 {
-                    SocketStream.EndAuthenticateAsClient(result);
                     Closed = false;
                     Connected = true;
                     ConnectSuccess?.Invoke(this, new EventArgs());
@@ -314,7 +318,15 @@ namespace Analytic.Engine
                 throw new InvalidOperationException("AsyncSend() may not be called while a send is still pending.");
 
             Sending = true;
-            SocketStream.BeginWrite(bytes, 0, bytes.Length, OnSent, sendCallback);
+            try
+            {
+                SocketStream.BeginWrite(bytes, 0, bytes.Length, OnSent, sendCallback);
+            }
+            catch
+            {
+                Sending = false;
+                throw;
+            }
         }
 
         /// <summary>
