@@ -143,10 +143,10 @@ namespace Analytic.Engine {
         /// Close the socket and release its resources.
         /// </summary>
         protected override void Dispose(bool disposing) {
-            // The flag is set after base disposal, so a completion arriving later returns at its
+            // The flag is set before base disposal, so a completion arriving later returns at its
             // first check.
-            base.Dispose(disposing);
             _isClosed = true;
+            base.Dispose(disposing);
         }
 
         /// <summary>
@@ -176,9 +176,10 @@ namespace Analytic.Engine {
                 // EndSend throws SocketException for a failed send, which routes to SendFailure.
                 EndSend(ar);
                 _isSending = false;
-                if (_socketSendCallback != null) {
-                    _socketSendCallback();
-                    _socketSendCallback = null;
+                var sendCallback = _socketSendCallback;
+                _socketSendCallback = null;
+                if (sendCallback != null) {
+                    sendCallback();
                 }
             } catch (SocketException e) {
                 _isSending = false;
@@ -244,13 +245,11 @@ namespace Analytic.Engine {
         }
 
         public void Close() {
-            // When not connected, returns without shutting down or marking the socket closed.
-            if (!Connected)
-                return;
-
+            // When not connected, skips the shutdown but still marks and closes the socket.
             // _isClosed is set before base.Close, so completions that the close triggers return
             // without raising events.
-            Shutdown(SocketShutdown.Both);
+            if (Connected)
+                Shutdown(SocketShutdown.Both);
             _isClosed = true;
             base.Close();
         }
