@@ -60,7 +60,7 @@ namespace Analytic.Engine
 
 
 			int padded = 0;
-			for (; newBytes[newBytes.Length - padded - 1] == 0x08; ++padded) ;
+			for (; padded < newBytes.Length && newBytes[newBytes.Length - padded - 1] == 0x08; ++padded) ;
 
 			if (padded > 0)
 			{
