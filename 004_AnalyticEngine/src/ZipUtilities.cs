@@ -82,10 +82,11 @@ namespace Analytic.Engine
                 foreach (var entry in archive.Entries)
                 {
                     if (entry.FullName.EndsWith(@"/") || entry.FullName.EndsWith(@"\"))
-                        Directory.CreateDirectory(GetEntryPath(directory, entry.Name));
+                        Directory.CreateDirectory(GetEntryPath(directory, entry.FullName));
                     else
                     {
-                        var path = GetEntryPath(directory, entry.Name);
+                        var path = GetEntryPath(directory, entry.FullName);
+                        Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
                         using (Stream x = entry.Open())
                         {
                             using (MemoryStream tfile = new MemoryStream())
