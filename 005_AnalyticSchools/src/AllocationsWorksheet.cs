@@ -105,7 +105,7 @@ namespace Analytic.Schools
             AllocationsWorksheetRow row = new AllocationsWorksheetRow(){ Account = ""};
             foreach (ChartField field in chart.AccountFields)
             {
-                if (!ListedChartFieldNames.Contains(field.Abbreviation))
+                if (!ListedChartFieldNames.Contains(field.Name))
                 {
                     string value = "";
                     value = value.PadRight(field.Length, '0');
