@@ -28,18 +28,19 @@ namespace Analytic.Schools
 
                 string url = BaseUrl + "?from=" + from + "&to=" + to + "&subject=" + subject + "&body=" + body + "&isHtml=" + html;
 
-                HttpRequestMessage httpRequest = new HttpRequestMessage(HttpMethod.Get, url);
-                httpRequest.Headers.Add("Authorization", "auth " + ApiToken);
-                HttpClient client = new HttpClient();
-                var response = await client.SendAsync(httpRequest);
+                using (HttpRequestMessage httpRequest = new HttpRequestMessage(HttpMethod.Get, url))
+                using (HttpClient client = new HttpClient()) {
+                    httpRequest.Headers.Add("Authorization", "auth " + ApiToken);
+                    var response = await client.SendAsync(httpRequest);
 
-                string responseString = await response.Content.ReadAsStringAsync();
+                    string responseString = await response.Content.ReadAsStringAsync();
 
-                if (responseString.Contains("success")) {
-                    return new GenericResult(true);
-                }
-                else {
-                    return new GenericResult(false, responseString);
+                    if (responseString.Contains("success")) {
+                        return new GenericResult(true);
+                    }
+                    else {
+                        return new GenericResult(false, responseString);
+                    }
                 }
             }
             catch (Exception exc) {
