@@ -76,6 +76,8 @@ namespace Analytic.Schools
 		{
 			this.Name = "";
 			this.Description = "";
+			this.VendorID = 0;
+			this.VendorName = "";
 			this.TypeString = "";
 			this.InsurancePlan = "";
 			this.CoverageStartMonth = 7;
