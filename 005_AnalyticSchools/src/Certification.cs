@@ -70,6 +70,7 @@ namespace Analytic.Schools
             Result = "";
             Timestamp = StandardValues.DefaultDate;
             UserID = "";
+            MonthsDueFindString = "";
             ReceiveDateFindString = "";
             DueDateFindString = "";
         }
