@@ -66,6 +66,7 @@ namespace Analytic.Schools
 
             _accountFields.Clear();
             _chartFields.Clear();
+            _accountLength = -1;
         }
 
         public void DeleteAllFields()
