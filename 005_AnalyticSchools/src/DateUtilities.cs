@@ -83,6 +83,10 @@ namespace Analytic.Schools
         {
             int hrs = (int)hours;
             int min = (int)Math.Round((hours - hrs) * 60);
+            if (min == 60) {
+                hrs++;
+                min = 0;
+            }
 
             string strMin = ":" + min.ToString().PadLeft(2, '0');
 
