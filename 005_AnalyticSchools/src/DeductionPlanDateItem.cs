@@ -50,7 +50,9 @@ namespace Analytic.Schools
         }
         public void Clear()
         {
+            ID = 0;
             StartDate = StandardValues.DefaultDate;
+            EndDate = StandardValues.DefaultMaxDate;
             Entries.Clear();
         }
         /// <summary>
