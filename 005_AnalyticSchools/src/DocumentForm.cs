@@ -20,6 +20,7 @@ namespace Analytic.Schools
 
         public void Clear()
         {
+            ID = 0;
             FolderID = 0;
             Title = "";
             UserID = "";
