@@ -715,6 +715,11 @@ namespace Analytic.Schools
             this.AssignmentCount = 0;
             this.PortalInfo.Clear();
             this.Shifts.Clear();
+            this.Units.Clear();
+            this.Events.Clear();
+            this.Evaluations.Clear();
+            this.PositionRecords.Clear();
+            this.ChangedFields.Clear();
             this.Contacts.Clear();
             this.Credentials.Clear();
             this.Experience.Clear();
