@@ -66,6 +66,7 @@ namespace Analytic.Schools
             Timestamp = StandardValues.DefaultDate;
             UserID = "";
             Benefit = null;
+            TypeString = "";
         }
 
         public MsgData MsgEncode()
