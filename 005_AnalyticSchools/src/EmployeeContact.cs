@@ -127,7 +127,7 @@ namespace Analytic.Schools
                 {
                     var field = cf.GetString("Field");
                     var data1 = cf.GetString("Data");
-                    if (field != "" && data1 != "")
+                    if (field != "")
                         ChangedFields[field] = data1;
                 }
             }
