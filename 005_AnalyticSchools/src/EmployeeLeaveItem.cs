@@ -101,6 +101,7 @@ namespace Analytic.Schools
             ToDate = DateTime.Now;
             Notes = "";
             Reason = "";
+            ReasonID = 0;
             Department = "";
             Amount = 0;
             Type = LeaveType.None;
