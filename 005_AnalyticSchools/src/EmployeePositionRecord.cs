@@ -171,6 +171,7 @@ namespace Analytic.Schools
             MsgDataArray? arr = map.GetArray("AssignmentArray");
             if (arr != null)
             {
+                DateRecords.Clear();
                 foreach (MsgDataMap record in arr.Cast<MsgDataMap>())
                 {
                     EmployeeAssignmentDatesRecord dates = new EmployeeAssignmentDatesRecord();
