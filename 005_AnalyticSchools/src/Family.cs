@@ -191,7 +191,7 @@ namespace Analytic.Schools
             UnitsDescription = map.GetValue("UnitsDescription", UnitsDescription);
             Method = TranslateMethod(map.GetValue("Method", ""));
 
-            var algorithmTemp = "None";
+            var algorithmTemp = "";
             algorithmTemp = map.GetValue("PayrollAlgorithm", algorithmTemp);
 
             PayrollAlgorithm = ParseAlgorithmString(algorithmTemp);
