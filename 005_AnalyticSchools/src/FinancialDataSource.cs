@@ -427,6 +427,8 @@ namespace Analytic.Schools
             RatioNumerator = "";
             RatioDenominator = "";
             ShowAsPercentage = false;
+            UseVersionArchives = false;
+            Key = "";
         }
 
         /// <summary>
