@@ -77,6 +77,7 @@ namespace Analytic.Schools {
             Account = "";
             Timestamp = StandardValues.DefaultDate;
             UserID = "";
+            Distribution = 0;
 
         }
 
