@@ -49,6 +49,8 @@ namespace Analytic.Schools {
         /// </summary>
         public void Clear() {
             Fund = "";
+            Resource = "";
+            Object = "";
             Income = 0;
             Expense = 0;
             Net = 0;
