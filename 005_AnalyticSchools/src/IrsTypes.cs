@@ -255,6 +255,9 @@ namespace Analytic.Schools
             Zip = map.GetValue("Zip", Zip);
             ExtraData = map.GetValue("ExtraData", ExtraData);
 
+            CoveredPersons.Clear();
+            Benefits.Clear();
+            MonthCoverage.Clear();
             MsgDataArray individualArray = map.GetArray("CoveredIndividualArray");
             if (individualArray != null)
             {
