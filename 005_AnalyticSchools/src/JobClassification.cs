@@ -96,6 +96,7 @@ namespace Analytic.Schools
 
         public JobClassification(MsgData data)
         {
+            Clear();
             MsgDecode(data);
         }
 
