@@ -36,6 +36,7 @@ namespace Analytic.Schools
             IsDisabled = false;
             MoveDate = MoveDateOption.FirstOfYear;
             PercentAssignedYear = 1.0m;
+            MinimumFte = 0m;
             CutoffMonth = Month.January;
             CutoffDay = 1;
         }
