@@ -54,6 +54,7 @@ namespace Analytic.Schools
 			ParentID = -1;
 			FirstChildID = -1;
 			NextID = -1;
+			PreviousID = -1;
 			Type = PageNodeType.None;
 			IsSelectable = false;
 			Title = "";
@@ -61,6 +62,10 @@ namespace Analytic.Schools
 			HelpKey = "";
 			IsVisible = true;
 			Keywords.Clear();
+			Content = ContentType.None;
+			ContentData = "";
+			Image = null;
+			Links = new List<Link>();
 		}
 		public MsgData			  MsgEncode()
 		{
@@ -176,7 +181,7 @@ namespace Analytic.Schools
 			}
 			var str = map.GetValue("Keywords", "");
 
-			Keywords = new List<string>(str.Split('|'));
+			Keywords = str.Length == 0 ? new List<string>() : new List<string>(str.Split('|'));
 
 			for (int i = 0; i < Keywords.Count; i++)
 			{
