@@ -46,6 +46,7 @@ namespace Analytic.Schools
 			PayrollRunID = payCheck.PayrollRunID;
 			LastName = payCheck.LastName;
 			FirstName = payCheck.FirstName;
+			TotalBaseSalary = payCheck.TotalBaseSalary;
 			ComputedTotalSalary = payCheck.ComputedTotalSalary;
 			ComputedTotalBenefitCosts = payCheck.ComputedTotalBenefitCosts;
 			ComputedTotalDeductions = payCheck.ComputedTotalDeductions;
