@@ -91,6 +91,7 @@ namespace Analytic.Schools
 				}
 			}
 
+			Positions.Clear();
 			var posnArray = map.GetArray("PositionArray");
 			
 			if (posnArray != null)
