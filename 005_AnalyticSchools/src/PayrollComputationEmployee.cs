@@ -141,6 +141,7 @@ namespace Analytic.Schools
                         continue;
                     var newAppropriation = new PayrollCategorizedAmount
                     {
+                        CategoryKey = key,
                         RetirementType = parts[0],
                         PayType = parts[1],
                         Account = parts[2]
