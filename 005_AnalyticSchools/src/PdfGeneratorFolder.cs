@@ -27,7 +27,7 @@ namespace Analytic.Schools
         {
             ID = 0;
             Name = "";
-            ParentID = 0;
+            ParentID = null;
         }
 
         public void MsgDecode(MsgData data)
