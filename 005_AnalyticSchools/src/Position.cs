@@ -131,6 +131,7 @@ namespace Analytic.Schools
             FamilyName = "";
             ScheduleName = "";
             PositionTypeName = "";
+            JobGroupName = "";
             Class = "";
             BargainingGroup = "";
             Track = "";
