@@ -65,6 +65,7 @@ namespace Analytic.Schools
             Departments.Add(AllText);
             IncludeFunctionSubject = false;
             SubtotalJobClassification = false;
+            SubsectionFunctionSubject = false;
             ShowGrandTotal = false;
             ShowDifferencesOnly = false;
             ShowByAccount = false;
