@@ -17,6 +17,7 @@ namespace Analytic.Schools
             this.Account = "";
             this.Description = "";
             this.Total = 0.0M;
+            this.Cells = new List<ProratedAllocWorksheetCell>();
         }
 
         public ProratedAllocWorksheetRow Clone() => MsgEncodableClone.Clone<ProratedAllocWorksheetRow>(this);
