@@ -44,7 +44,7 @@ namespace Analytic.Schools
 		public override bool Equals(object obj)
 		{
 			if (!(obj is RateSet rateSet))
-				throw new ArgumentException("obj is not RateSet");
+				return false;
 			if (rateSet.FormulaID != this.FormulaID || !rateSet.Dates.Equals((object)this.Dates) || rateSet.ExpenseObject != this.ExpenseObject || rateSet.LiabilityObject != this.LiabilityObject || rateSet.Rates.Count != this.Rates.Count)
 				return false;
 			for (int index = 0; index < this.Rates.Count; ++index)
@@ -58,7 +58,7 @@ namespace Analytic.Schools
 		public override int GetHashCode()
 		{
 			int hashCode = 13;
-			return ((((397 * hashCode ^ this.FormulaID.GetHashCode()) * 397 ^ this.Dates.GetHashCode()) * 397 ^ this.ExpenseObject.GetHashCode()) * 397 ^ this.LiabilityObject.GetHashCode()) * 397 ^ this.Rates.GetHashCode();
+			return ((((397 * hashCode ^ this.FormulaID.GetHashCode()) * 397 ^ this.Dates.GetHashCode()) * 397 ^ this.ExpenseObject.GetHashCode()) * 397 ^ this.LiabilityObject.GetHashCode()) * 397 ^ this.Rates.Count.GetHashCode();
 		}
 
 		public RateSet Clone()
@@ -121,6 +121,8 @@ namespace Analytic.Schools
 				return;
 			string s1 = msgDataMap.GetString("RateIDs", "");
 			string s2 = msgDataMap.GetString("RateValues", "");
+			if (s1.Length == 0 && s2.Length == 0)
+				return;
 			string[] strArray1 = s1.Split('|');
 			string[] strArray2 = s2.Split('|');
 			if (strArray1.Length != strArray2.Length)
