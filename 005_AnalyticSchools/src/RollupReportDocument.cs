@@ -52,7 +52,7 @@ namespace Analytic.Schools
             {
                 if (brk.FieldType == FinancialFieldType.Chart)
                 {
-                    if (brk.ChartField == null)
+                    if (brk.ChartField == null && _chart != null)
                     {
                         brk.ChartField = _chart.GetChartField(brk.ChartFieldCode);
                     }
