@@ -199,7 +199,7 @@ namespace Analytic.Schools
 
 		public SalaryTableItem Clone()
 			{
-			var newItem = new SalaryTableItem() { StartDate = StartDate };
+			var newItem = new SalaryTableItem() { StartDate = StartDate, EndDate = EndDate };
 
 			newItem.CopyTable( this );
 			return newItem;
