@@ -57,7 +57,7 @@ namespace Analytic.Schools {
 					int detailCount = 1;
 
 					foreach (Dictionary<string, string> detailEntry in pair.Value) {
-						if (detailEntry.Count > 1) {
+						if (pair.Value.Count > 1) {
 							result += string.Format("   ITEM {0}:\r\n", detailCount);
 						}
 
