@@ -123,7 +123,7 @@ namespace Analytic.Schools {
 				for (int i = 0; i < colCount; i++) {
 					int srcIndex = groupingIndices[i];
 
-					if (!groupingColumnFlagArray[i]) {
+					if (!groupingColumnFlagArray[i] && !row.IsNull(srcIndex)) {
 						if (totalsTable.Columns[i].DataType == typeof(Int32)) {
 							totals[i] += (int)row[srcIndex];
 						} else {
