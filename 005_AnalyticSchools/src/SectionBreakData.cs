@@ -20,6 +20,7 @@ namespace Analytic.Schools
             _breaks.Clear();
             _sort.Clear();
             _repeatSectionHeadings = false;
+            _includeAccountLines = false;
         }
 
         public List<SectionBreak> Breaks
