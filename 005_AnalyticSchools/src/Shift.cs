@@ -97,6 +97,8 @@ namespace Analytic.Schools
             shift.BreakStartTime = BreakStartTime;
             shift.BreakEndTime   = BreakEndTime  ;
             shift.IsSubstituteRequired = IsSubstituteRequired;
+            shift.UserID = UserID;
+            shift.Timestamp = Timestamp;
 
             return shift;
         }
