@@ -119,6 +119,7 @@ namespace Analytic.Schools
         {
             MsgDataMap map = data as MsgDataMap;
             if (map == null) throw new MsgDataTypeException(GetType().Name);
+            Clear();
             RecID = map.GetValue("UserRecID", RecID);
             map.GetValue("UserID", ref _userID);
             UserType ut;
