@@ -137,6 +137,7 @@ namespace Analytic.Schools
         /// </summary>
         public override void Clear()
         {
+            base.Clear();
             VolunteerID = 0;
             Status = "";
             FingerPrintDate = StandardValues.DefaultDate;
