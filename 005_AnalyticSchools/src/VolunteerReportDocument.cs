@@ -39,6 +39,7 @@ namespace Analytic.Schools
             PageSettings.Landscape = true;
 
             _useVolunteerFoundSet = false;
+            _activeVolunteersOnly = false;
             
             Fonts.Clear();
             Fonts.Add(new FontInfo(StandardFontIDs.Body, "Body Font", StandardFonts.DefaultFont));
