@@ -102,6 +102,7 @@ namespace Analytic.Schools
             _type = "";
             _entries = 0;
             _timestamp = StandardValues.DefaultDate;
+            _userID = "";
         }
 
         public virtual void InitializeNewWorksheet(Chart chart)
