@@ -22,7 +22,7 @@ namespace Analytic.Schools
             Client = "";
             DocumentType = DocumentType.None;
             Name = "";
-            ParentID = 0;
+            ParentID = null;
         }
         public void MsgDecode(MsgData data)
         {
