@@ -29,6 +29,7 @@ namespace Analytic.Engine.Tests
 
             Assert.Equal("CREATE TABLE [Payroll].dbo.[Employee] ([ID] Int NOT NULL,\r\n\t[Name] NVarChar(50),\r\n\t[Amount] Decimal(10, 2) CONSTRAINT [DF_Employee_Amount] DEFAULT (0),\r\n\t[DeptID] Int,\r\n\t[Notes] VarChar(MAX),\r\n\tCONSTRAINT [PK_Employee] PRIMARY KEY ([ID]))", employee.GetCreateStatement("Payroll"));
             Assert.Equal("CREATE UNIQUE INDEX [IX_Employee_Name_DeptID] ON [Payroll].dbo.[Employee] ([Name], [DeptID])", index.GetCreateStatement("[Payroll]"));
+            Assert.Equal("[Rate] Decimal", Field("[Rate] decimal").ToString());
             Assert.Equal("ALTER TABLE [Payroll].dbo.[Employee] WITH CHECK ADD CONSTRAINT [FK_Employee_Department] FOREIGN KEY ([DeptID]) REFERENCES [Payroll].dbo.[Department] ([ID])  ON DELETE CASCADE", foreignKey.GetCreateStatement("[Payroll]"));
         }
 

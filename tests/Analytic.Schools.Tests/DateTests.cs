@@ -33,7 +33,7 @@ namespace Analytic.Schools.Tests
             Assert.Equal(0, DateUtilities.MonthDifference(StandardValues.DefaultDate, D(7, 15)));
             Assert.Equal((0, 1, 1), (DateUtilities.YearDifference(D(3, 1, 2024), D(2, 28)), DateUtilities.YearDifference(D(3, 1, 2024), D(3, 1)), DateUtilities.YearDifference(D(3, 1), D(2, 1, 2024))));
             Assert.Equal(("07/04/2025", "", ""), (DateUtilities.GetDateString(D(7, 4)), DateUtilities.GetDateString(StandardValues.DefaultDate), DateUtilities.GetDateString(StandardValues.DefaultMaxDate)));
-            Assert.Equal(("1:30", "0:05"), (DateUtilities.ConvertHoursToTimeDisplay(1.5), DateUtilities.ConvertHoursToTimeDisplay(1.0 / 12)));
+            Assert.Equal(("1:30", "0:05", "2:00"), (DateUtilities.ConvertHoursToTimeDisplay(1.5), DateUtilities.ConvertHoursToTimeDisplay(1.0 / 12), DateUtilities.ConvertHoursToTimeDisplay(1.999)));
         }
 
         [Theory]

@@ -56,6 +56,7 @@ namespace Analytic.Schools.Tests
             var item = decoded.GetDateItemExact(new DateTime(2024, 7, 1));
             Assert.Equal(("Dental", "Y", "Dental", "PPO"), (item.VacantHWBenefit, item.Benefits[0].Mandatory, item.Benefits[0].Benefit.Name, item.Benefits[0].Benefit.InsurancePlan));
             Assert.True(item.MsgEncode().Equals(item.Clone().MsgEncode()));
+            Assert.Empty(Wire.Send(new RateSet()).Rates);
         }
 
         [Fact]

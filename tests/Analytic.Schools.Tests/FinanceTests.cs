@@ -79,6 +79,8 @@ namespace Analytic.Schools.Tests
 
             Assert.Equal(new[] { "Dept", "Amount", "Count" }, totals.Columns.Cast<GridColumn>().Select(c => c.ColumnName));
             Assert.Equal(new[] { "A|2|2", "B|4.5|4" }, totals.Rows.Cast<System.Data.DataRow>().Select(r => string.Join("|", r.ItemArray)));
+            table.Rows.Add("A", DBNull.Value, 1, 9.0);
+            Assert.Equal("A|2|3", string.Join("|", GridTotaler.CreateTotalsData(table, new[] { "Dept" }).Rows[0].ItemArray));
             table.Rows.Clear();
             Assert.Empty(GridTotaler.CreateTotalsData(table, new[] { "Dept" }).Rows);
         }

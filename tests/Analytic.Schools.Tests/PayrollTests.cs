@@ -80,10 +80,21 @@ namespace Analytic.Schools.Tests
             Assert.Equal(new[] { "Coach", "Club" }, decoded.Totals.ExtraPays.Select(x => x.Name));
             Assert.Equal(new[] { 10m, 12m }, decoded.Totals.ExtraPays[0].Amounts);
             Assert.Single(decoded.CategorizedAmounts[0]);
-            Assert.Equal(0.75m, decoded.GetFteMatchingCategory(new PayrollCategorizedAmount { RetirementType = "PERS", PayType = "Base", Account = "0100", PosnID = 12 }));
+            var match = new PayrollCategorizedAmount { RetirementType = "PERS", PayType = "Base", Account = "0100", PosnID = 12 };
+            Assert.Equal(0.75m, decoded.GetFteMatchingCategory(match));
+            Assert.Equal(0.75m, Wire.Send(decoded).GetFteMatchingCategory(match));
             employee.Positions.Clear();
             employee.ComputeTotals();
             Assert.Empty(employee.Totals.BaseSalaries);
+        }
+
+        [Fact]
+        public void FamilyWithoutAPayrollAlgorithmHasNone()
+        {
+            var map = new MsgDataMap();
+            map.PutValue("Name", "Teachers");
+
+            Assert.Equal(PayrollAlgorithm.None, Wire.Send<Family>(map).PayrollAlgorithm);
         }
 
         [Fact]
