@@ -127,7 +127,6 @@ namespace Analytic.Engine {
         var encryptedData = TEAEncryption.EncryptBuffer(bytes, 0, bytes.Length, s_key);
         using (var fileStream = new FileStream(_path, FileMode.Create, FileAccess.Write)) {
           fileStream.Write(encryptedData, 0, encryptedData.Length);
-          fileStream.Close();
         }
       }
 
