@@ -9,7 +9,9 @@
  * every reply and releases the next queued send.
  */
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
 using System.Net.Security;
@@ -21,9 +23,9 @@ using Analytic.Engine;
 namespace Analytic.Engine
 {
     /// <summary>
-    /// Shared state such as ConnectState, HasLoggedInSuccessfully, the queues and the timers is
-    /// read and written from socket callbacks, timer ticks and public calls, with no lock except
-    /// the semaphore around Send.
+    /// Shared state such as ConnectState, HasLoggedInSuccessfully and the timers is read and
+    /// written from socket callbacks, timer ticks and public calls, with no lock except the
+    /// semaphore around Send; the send queues are concurrent queues.
     /// </summary>
     public class ClientConnection : IClientConnection, IDisposable
     {
@@ -202,10 +204,10 @@ namespace Analytic.Engine
         /// Messages waiting for the reply to the one in flight; one is released for each message
         /// received while nothing awaits a reply.
         /// </summary>
-        private Queue<Msg> SendQueue { get; set; } = new Queue<Msg>();
+        private ConcurrentQueue<Msg> SendQueue { get; set; } = new ConcurrentQueue<Msg>();
 
         // This type of queue is necessary to retain the correct message order
-        private Queue<Msg> PendingSendQueue { get; set; } = new Queue<Msg>();
+        private ConcurrentQueue<Msg> PendingSendQueue { get; set; } = new ConcurrentQueue<Msg>();
         /// <summary>
         /// Static with a count of one, so Send calls on every ClientConnection instance run one
         /// after another, not just calls on the same connection.
@@ -896,6 +898,7 @@ namespace Analytic.Engine
                 HasLoggedInSuccessfully = true;
 
                 ReconnectAttempts = 0;
+                StatusReconnectAttempts = 0;
                 ResetServerAttempts();
 
                 if (!IsStatusReconnectOnly)
@@ -1021,9 +1024,11 @@ namespace Analytic.Engine
 
         /// <summary>
         /// Request-reply over the main socket. The static semaphore allows one call at a time
-        /// across all instances, and the loop polls IsConnected every second with no upper bound.
+        /// across all instances, and the loop polls IsConnected every second while the connection
+        /// is active.
         /// The message goes straight to the socket, skipping SendQueue and SendingEnabled.
-        /// OnReceivedMsg completes the task when a reply carries this message's ID.
+        /// OnReceivedMsg completes the task when a reply carries this message's ID; a main socket
+        /// error that does not resend the message, or a fatal error, fails it.
         /// </summary>
         public virtual async Task<Msg> Send(Msg msg)
         {
@@ -1041,6 +1046,10 @@ namespace Analytic.Engine
                 while (!IsConnected)
                 {
                     await Task.Delay(1000); // try again in a second
+                    if (!IsActive)
+                    {
+                        throw new MessagingException("Unable to send message because the connection is closed.");
+                    }
                     Logger?.LogDebug($"Connection is not connected. Waiting to poll. (Msg {msg}");
                 }
 
@@ -1097,9 +1106,9 @@ namespace Analytic.Engine
         private void SendPendingMsgs()
         {
             // Send any messages that were in the pending queue
-            while (PendingSendQueue.Count > 0)
+            while (PendingSendQueue.TryDequeue(out Msg pendingMsg))
             {
-                this.SendMsgAsync(PendingSendQueue.Dequeue());
+                this.SendMsgAsync(pendingMsg);
             }
         }
         #endregion Connect Pending Queue Handling
@@ -1192,19 +1201,24 @@ namespace Analytic.Engine
                 // A nested call made while handlers run only enqueues, and this loop delivers that
                 // message before it exits.
                 IsHandlingMsg = true;
-                while (ReceivedMsgQueue.Count > 0)
+                try
                 {
-                    msg = this.ReceivedMsgQueue.Dequeue();
-                    OnReceivedMsgHandler(msg);
+                    while (ReceivedMsgQueue.Count > 0)
+                    {
+                        msg = this.ReceivedMsgQueue.Dequeue();
+                        OnReceivedMsgHandler(msg);
+                    }
                 }
-                IsHandlingMsg = false;
+                finally
+                {
+                    IsHandlingMsg = false;
+                }
             }
 
             // Releases at most one queued message per received message, and only while connected
             // and with nothing awaiting a reply.
-            if (IsConnected && PendingReply == null && SendQueue.Count > 0)
+            if (IsConnected && PendingReply == null && SendQueue.TryDequeue(out Msg queuedMsg))
             {
-                Msg queuedMsg = SendQueue.Dequeue();
                 LogPendingReply(queuedMsg);
                 Socket.QueueAndSend(queuedMsg, SendingEnabled);
             }
@@ -1259,7 +1273,7 @@ namespace Analytic.Engine
         /// <summary>
         /// Any main socket failure closes both sockets. The message awaiting a reply is kept for
         /// resending only when reconnect is enabled and the message allows it; otherwise it is
-        /// dropped. Before any login the attempt is retried unless the login was rejected, and no
+        /// dropped, and a Send awaiting it fails. Before any login the attempt is retried unless the login was rejected, and no
         /// Disconnected event is raised.
         /// </summary>
         private void OnMainSocketError(object sender, SocketErrorEventArgs e)
@@ -1312,9 +1326,9 @@ namespace Analytic.Engine
                 if (_settings.EnableReconnect)
                 {
                     // Put send queue messages in the pending queue, since we will be reconnecting
-                    while (SendQueue.Count > 0)
+                    while (SendQueue.TryDequeue(out Msg queuedMsg))
                     {
-                        PendingSendQueue.Enqueue(SendQueue.Dequeue());
+                        PendingSendQueue.Enqueue(queuedMsg);
                     }
 
                     // Wait before begin reconnect
@@ -1329,6 +1343,13 @@ namespace Analytic.Engine
                 // Call Disconnected last, since handler may call EndSession followed by BeginSession, which could override the EnableLogin false
                 DisconnectedEventArgs deArgs = new DisconnectedEventArgs(this, reconnecting, e.ErrorCode, e.ErrorMessage);
                 Disconnected?.Invoke(this, deArgs);
+            }
+
+            // A reply that Send awaits no longer comes unless its message is resent. Failed last,
+            // since the awaiting code continues here.
+            if (RequestMsg != null && !PendingSendQueue.Contains(RequestMsg))
+            {
+                ReplyTaskCompletionSource?.TrySetException(new MessagingException(e.ErrorMessage));
             }
         }
         #endregion
@@ -1536,13 +1557,15 @@ namespace Analytic.Engine
         }
         #endregion Reconnect
         /// <summary>
-        /// Clears IsActive and raises FatalError; sockets, timers and queues are left as they are.
+        /// Clears IsActive, raises FatalError and then fails a reply that Send awaits; sockets,
+        /// timers and queues are left as they are.
         /// </summary>
         private void HandleFatalError(FatalErrorEventArgs e)
         {
             Logger?.LogError("FATAL ERROR in ClientConnection: {msg}", e.ErrorMessage);
             IsActive = false;
             FatalError?.Invoke(this, e);
+            ReplyTaskCompletionSource?.TrySetException(new MessagingException(e.ErrorMessage));
         }
 
         #endregion

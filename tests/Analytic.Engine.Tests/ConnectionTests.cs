@@ -61,6 +61,11 @@ namespace Analytic.Engine.Tests
             };
             connection.MsgReceived += (s, a) =>
             {
+                if (a.Msg.MessageData.GetString("Text") == "drop")
+                {
+                    connection.Close();
+                    return;
+                }
                 var reply = a.Msg.CreateReplyMsg();
                 reply.MessageData.PutItem("Echo", a.Msg.MessageData);
                 connection.SendMsg(reply);
@@ -116,6 +121,46 @@ namespace Analytic.Engine.Tests
 
             Assert.Equal((int)request.ID, reply.MessageData.GetInt32("##replyid", -1));
             Assert.Equal("hello", reply.MessageData.GetMap("Echo").GetString("Text"));
+        }
+
+        [Fact]
+        public async Task SendFailsWhenTheConnectionDropsOrIsClosed()
+        {
+            using var server = new EchoServer();
+            var settings = EchoServer.Settings(server.Port);
+            settings.EnableReconnect = false;
+            using var client = new ClientConnection(settings);
+            Assert.True((await client.Connect().WaitAsync(Wait)).IsSuccess);
+
+            await Assert.ThrowsAsync<MessagingException>(() => client.Send(Request("drop")).WaitAsync(Wait));
+            client.Close();
+            await Assert.ThrowsAsync<MessagingException>(() => client.Send(Request("late")).WaitAsync(Wait));
+        }
+
+        [Fact]
+        public async Task HandlerThatThrowsLeavesLaterMessagesDelivered()
+        {
+            using var server = new EchoServer();
+            var settings = EchoServer.Settings(server.Port);
+            settings.IdleReconnectDelay = 0;
+            using var client = new ClientConnection(settings);
+            var reconnected = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+            var delivered = new TaskCompletionSource<string>(TaskCreationOptions.RunContinuationsAsynchronously);
+            client.Reconnected += (s, e) => reconnected.TrySetResult(true);
+            client.MsgReceived += (s, e) =>
+            {
+                string text = e.Msg.MessageData.GetMap("Echo").GetString("Text");
+                if (text == "throw")
+                    throw new InvalidOperationException(text);
+                delivered.TrySetResult(text);
+            };
+            Assert.True((await client.Connect().WaitAsync(Wait)).IsSuccess);
+
+            client.SendMsgAsync(Request("throw"));
+            await reconnected.Task.WaitAsync(Wait);
+            client.SendMsgAsync(Request("after"));
+
+            Assert.Equal("after", await delivered.Task.WaitAsync(Wait));
         }
 
         [Fact]
