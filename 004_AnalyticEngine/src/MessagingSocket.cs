@@ -3,6 +3,7 @@ using System.Net;
 using System.Net.Security;
 using System.Text;
 using System.Collections.Generic;
+using System.IO;
 using Microsoft.Extensions.Logging;
 
 namespace Analytic.Engine
@@ -132,9 +133,9 @@ namespace Analytic.Engine
 		private int DataBytesRead { get; set; }
 		/// <summary>
 		/// Contains the second part of the wrapper until all bytes are received, and
-		/// then deserializes the message.
+		/// then deserializes the message. It grows with the bytes that arrive.
 		/// </summary>
-		private byte[] DataBuffer { get; set; }
+		private MemoryStream DataBuffer { get; set; }
 		/// <summary>
 		/// Number of bytes since the last notification
 		/// </summary>
@@ -512,7 +513,7 @@ namespace Analytic.Engine
 									//
 									// We now know the size of the data portion of our buffer
 									//
-									DataBuffer = new byte[MsgLength - ReceivingMsg.GetHeaderLength()];
+									DataBuffer = new MemoryStream();
 
 									ReceiveState = ReceivingState.ReadingData;
 								}
@@ -527,7 +528,7 @@ namespace Analytic.Engine
 									throw new InvalidNullStateException("ReceivingMsg");
 
 								int dataBytesToRead = Math.Min(bytesReceived.Length - index, MsgLength - ReceivingMsg.GetHeaderLength() - DataBytesRead);
-								Array.Copy(bytesReceived, index, DataBuffer, DataBytesRead, dataBytesToRead);
+								DataBuffer.Write(bytesReceived, index, dataBytesToRead);
 								DataBytesRead += dataBytesToRead;
 								index += dataBytesToRead;
 								// Notify anyone listening that data is progressing
@@ -553,11 +554,12 @@ namespace Analytic.Engine
 							if (DataBuffer == null)
 								throw new InvalidNullStateException("DataBuffer");
 
+							byte[] data = DataBuffer.ToArray();
 							if ((MsgType & ZipFlag) != 0)
 							{
-								DataBuffer = ZipUtilities.UnzipSingleFile(DataBuffer);
+								data = ZipUtilities.UnzipSingleFile(data);
 							}
-							ReceivingMsg.DecodeData(DataBuffer, 0);
+							ReceivingMsg.DecodeData(data, 0);
 
 							// State restoration
 							ReceiveState = ReceivingState.Ready;
