@@ -61,7 +61,7 @@ namespace Analytic.Engine
 
         public void Write(DateTime value)
         {
-            Write(value.ToShortDateString() + " " + value.ToLongTimeString());
+            Write(value.ToString("MM/dd/yyyy HH:mm:ss", DefaultCulture.Value));
         }
 
         public void Write(byte[] byteData)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using Analytic.Engine;
 using Xunit;
 
@@ -25,7 +26,13 @@ namespace Analytic.Engine.Tests
         public void JsonTextGivesBackTheSameMap()
         {
             var stream = new MsgDataStream();
-            new MsgDataStreamWriter(stream).Write("streamed");
+            var date = new DateTime(2026, 12, 18, 17, 20, 50);
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            var writer = new MsgDataStreamWriter(stream);
+            writer.Write("streamed");
+            writer.Write(date);
+            CultureInfo.CurrentCulture = culture;
             var array = new MsgDataArray();
             array.AddItem(new MsgDataScalar("one"));
             array.AddItem(new MsgDataBinary(new byte[] { 0, 8, 255 }));
@@ -40,7 +47,8 @@ namespace Analytic.Engine.Tests
 
             Assert.True(map.Equals(decoded));
             Assert.IsType<MsgDataBinary>(decoded.GetArray("List")[1]);
-            Assert.Equal("streamed", new MsgDataStreamReader(decoded.GetStream("Stream")).ReadString());
+            var reader = new MsgDataStreamReader(decoded.GetStream("Stream"));
+            Assert.Equal(("streamed", date), (reader.ReadString(), reader.ReadDateTime()));
             Assert.True(decoded.GetMap("Nested").GetBoolean("Flag"));
             Assert.Null(MsgData.CreateFromJsonText("null"));
         }
