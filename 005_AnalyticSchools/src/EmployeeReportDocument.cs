@@ -77,11 +77,13 @@ namespace Analytic.Schools
             IncludeBirthdate = true; 
             IncludeDemographics = true; 
             IncludeRace = true; 
+            IncludeJobs = true;
             IncludePositions = true;
             IncludeDegrees = true;
             IncludeCertifications = true;
             IncludeBenefits = true;
             IncludeUnits = true;
+            IncludeW4 = true;
             IncludeContacts = true;
             IncludeCredentials = true;
             IncludePosnDescription = true;
@@ -97,6 +99,8 @@ namespace Analytic.Schools
             IncludePosnTotalSalaryMonthly = true;
             IncludePosnBudgetDistributions = true;
             IncludePosnShifts = false;
+            DisplayPartialSsn = false;
+            DisplayFullSsn = false;
             Notification = "";
 
             FontInfo? bodyFont = StandardFonts.DefaultFont;

@@ -31,6 +31,9 @@ namespace Analytic.Schools.Tests
 
             Assert.True(report.MsgEncode().Equals(decoded.MsgEncode()));
             Assert.True(decoded.DisplayPartialSsn && decoded.DisplayFullSsn && decoded.IncludeSsn);
+            decoded.IncludeJobs = decoded.IncludeW4 = false;
+            decoded.Clear();
+            Assert.Equal((true, true, false, false), (decoded.IncludeJobs, decoded.IncludeW4, decoded.DisplayPartialSsn, decoded.DisplayFullSsn));
         }
 
         [Fact]
