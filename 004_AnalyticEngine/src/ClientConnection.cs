@@ -1273,8 +1273,8 @@ namespace Analytic.Engine
         /// <summary>
         /// Any main socket failure closes both sockets. The message awaiting a reply is kept for
         /// resending only when reconnect is enabled and the message allows it; otherwise it is
-        /// dropped, and a Send awaiting it fails. Before any login the attempt is retried unless the login was rejected, and no
-        /// Disconnected event is raised.
+        /// dropped, and a Send awaiting it fails. Before any login the attempt is retried unless the
+        /// login was rejected, and no Disconnected event is raised.
         /// </summary>
         private void OnMainSocketError(object sender, SocketErrorEventArgs e)
         {
